@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Joins a private table on press, acting on mouse-down rather than release.
+/// </summary>
+public class JoinPrivateTable : MonoBehaviour {
+
+    public PrivateTableScript _privateTable;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    void OnMouseDown()
+    {
+        _privateTable.JoinPrivateTable();
+    }
+}

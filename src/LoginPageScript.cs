@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component that adds no behaviour to its object.
+/// </summary>
+public class LoginPageScript : MonoBehaviour
+{
+		
+}
