@@ -202,7 +202,7 @@ public class AchievementManager {
 			return -1;
 		}
 		
-		if (Big2Rules.scoreForFiveCards (moveToBeat) >= 310 && Big2Rules.canPlay (move, moveToBeat) == Big2Rules.playType.LEGAL) {
+		if (Big2Rules.scoreForFiveCards (moveToBeat) >= 310 && Big2Rules.canPlay (move, moveToBeat) == Big2Rules.Big2ErrorCode.NoError) {
 			return (int)AchievementID.BeatKFullHouseUp;	//It's a full house of kings or better
 		}
 		return -1;

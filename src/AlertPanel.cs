@@ -210,8 +210,8 @@ public class AlertPanel : MonoBehaviour
 			countDown -= Time.deltaTime * 3.0f;
 			for(int i=0;i<_notifications.Count;i++)
 			{
-				NotificationItemScript notification=_notifications[i];
-				notification.transform.localPosition=Vector3.Lerp(new Vector3(0,(i+1)*stepy,0),new Vector3(0,i*stepy,0),1.0f-countDown);
+				NotificationItemScript item=_notifications[i];
+				item.transform.localPosition=Vector3.Lerp(new Vector3(0,(i+1)*stepy,0),new Vector3(0,i*stepy,0),1.0f-countDown);
 			}
 			if(countDown<=0.0f)
 			{

@@ -49,6 +49,7 @@ public class Big2PhotonClient : MonoBehaviour
 		LeavingTable , 
 		LoggingOut
 	}
+	public static class Big2OperationCode { public const byte ChangeUsername = 0x67 ; }
 
 	// State change handling
 	public event StateChangeHandler _stateChangeHandler;

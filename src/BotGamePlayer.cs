@@ -939,7 +939,7 @@ public class BotGamePlayer : GamePlayer
 	}
 
 	public void AbortSendingMove(){
-		m_Thread.Abort();
+		m_Thread.Join();
 	}
 
 	void Run()

@@ -629,7 +629,7 @@ public class BotGamePlayerCoroutine : GamePlayer
                     {
                         // An equal five-card score still counts when the rules engine accepts the
                         // play against the table move.
-                        if (move._score > scoreToBeat || (move._score == scoreToBeat && Big2Rules.canPlay(move._cards, moveToBeat) == Big2Rules.PlayState.LegalPlay))
+                        if (move._score > scoreToBeat || (move._score == scoreToBeat && Big2Rules.canPlay(move._cards, moveToBeat) == Big2Rules.Big2ErrorCode.NoError))
                         {
                             if (myCards.Count == 5)
                             {

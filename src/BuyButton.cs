@@ -31,7 +31,7 @@ public class BuyButton : AlertItemCallback {
 				}
 			}else{
 				// Other non-logged-in states, such as a login in progress, do nothing on click.
-				if(Big2PhotonClient.Instance().state == LoginState.LOGGED_OUT){
+				if(Big2PhotonClient.Instance().state == Big2PhotonClient.Big2ClientState.Disconnected){
 					alertPanel._loginOverlayPanel.gameObject.SetActive(true);
 				}
 			}

@@ -379,7 +379,7 @@ public class LocalServer : MonoBehaviour
 				flag = false;
 			}
 		}
-		if (Big2Rules.canPlay(cards, _moveToBeat) != BIG2MOVEVALIDITY._VALID)
+		if (Big2Rules.canPlay(cards, _moveToBeat) != Big2Rules.Big2ErrorCode.NoError)
 		{
 			flag = false;
 			empty = "Big 2 Rules violation " + HelperScript.ArrayToString(cards) + " moveTobeat = " + HelperScript.ArrayToString(_moveToBeat);
@@ -555,7 +555,7 @@ public class LocalServer : MonoBehaviour
 			return new int[1] { _currentHands[_next][0] };
 		}
 		int num = (_next + 1) % 4;
-		if (Big2Rules.canPlay(_currentHands[_next].ToArray(), _moveToBeat) == BIG2MOVEVALIDITY._VALID)
+		if (Big2Rules.canPlay(_currentHands[_next].ToArray(), _moveToBeat) == Big2Rules.Big2ErrorCode.NoError)
 		{
 			return _currentHands[_next].ToArray();
 		}

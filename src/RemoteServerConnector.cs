@@ -734,7 +734,7 @@ public class RemoteServerConnector : ServerConnector
                 }
             }
 
-            if (Big2Rules.canPlay (cards, moveToBeat) != BigTwoErrorCode.NoError)
+            if (Big2Rules.canPlay (cards, moveToBeat) != Big2Rules.Big2ErrorCode.NoError)
             {
                 int moveToBeatLength = moveToBeat == null ? 0 : moveToBeat.Length;
                 canMove = false;

@@ -217,7 +217,7 @@ public class ScoreCardScript : MonoBehaviour
             }
             _powerUpPanel.gameObject.SetActive(false);
         }
-        else if(_server.getServerType() == ServerConnector.ServerType.Local ) {
+        else if(_server.getServerType() == ServerConnector.ServerType.Demo ) {
             
             if (!_server.gameOver)
             {

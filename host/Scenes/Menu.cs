@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Big2Host {
+	public static partial class Scenes {
+		/// <summary>Build index 2: the menu.</summary>
+		static void Menu() {
+			MainCamera();
+			Obj<HTP_HTPMenuButton>("HowToPlay", null, null, 0, -2);
+		}
+	}
+}
