@@ -152,6 +152,8 @@ namespace Big2Host {
 			if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
+			Renderer r = go.GetComponent<Renderer>();
+			if (r != null) foreach (KeyValuePair<string, float> f in r.material.Floats) sb.Append(" {").Append(f.Key).Append(' ').Append(f.Value.ToString("0.00", CultureInfo.InvariantCulture)).Append('}');
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null && audio.clip != null) sb.Append(" (").Append(audio.clip.name).Append(audio.isPlaying ? " playing" : "").Append(" vol ").Append(audio.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
 			sb.Append('\n');

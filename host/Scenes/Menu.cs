@@ -5,6 +5,7 @@ namespace Big2Host {
 		/// <summary>Build index 2: the menu.</summary>
 		static void Menu() {
 			MainCamera();
+			Obj<SinglePlayerButton>("SinglePlayer", null, null, 0, -1);
 			Obj<HTP_HTPMenuButton>("HowToPlay", null, null, 0, -2);
 		}
 	}

@@ -67,6 +67,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Wake(Component c) {
+			if (c is Animator && c.go.activeInHierarchy) ((Animator)c).Set(null, null);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb == null || mb.destroyed || !mb.go.activeInHierarchy) return;
 			if (!mb.awake) { mb.awake = true; Call(mb, "Awake"); }
@@ -82,9 +83,8 @@ namespace UnityEngine {
 				if (!chain) continue;
 				foreach (Component c in go.components.ToArray()) {
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb == null || mb.destroyed) continue;
-					if (nowActive) Wake(mb);
-					else if (mb.awake && mb.enabled) { StopCoroutines(mb, x => true); Call(mb, "OnDisable"); }
+					if (nowActive) Wake(c);
+					else if (mb != null && !mb.destroyed && mb.awake && mb.enabled) { StopCoroutines(mb, x => true); Call(mb, "OnDisable"); }
 				}
 			}
 		}

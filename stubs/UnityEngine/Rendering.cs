@@ -25,6 +25,8 @@ namespace UnityEngine {
 			name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color;
 			floats = new Dictionary<string, float>(source.floats);
 		}
+		/// <summary>Host side: the float properties set so far.</summary>
+		public IDictionary<string, float> Floats { get { return floats; } }
 		public void SetFloat(string property, float value) { floats[property] = value; }
 		public float GetFloat(string property) { float v; return floats.TryGetValue(property, out v) ? v : 0; }
 	}
@@ -193,11 +195,14 @@ namespace UnityEngine {
 		[NonSerialized] Dictionary<string, object> parameters = new Dictionary<string, object>();
 		List<Tuple<string, object, float, string>> events = new List<Tuple<string, object, float, string>>();
 
-		/// <summary>Host side: when parameter takes value, the clip calls method on this object's scripts delay seconds later.</summary>
+		/// <summary>
+		/// Host side: when parameter takes value (a null parameter: when the object becomes active), the clip calls
+		/// method on this object's scripts delay seconds later.
+		/// </summary>
 		public void AddEvent(string parameter, object value, float delay, string method) { events.Add(Tuple.Create(parameter, value, delay, method)); }
 
-		void Set(string name, object value) {
-			parameters[name] = value;
+		internal void Set(string name, object value) {
+			if (name != null) parameters[name] = value;
 			foreach (var e in events.ToArray())
 				if (e.Item1 == name && Equals(e.Item2, value)) Engine.After(e.Item3, () => { if (gameObject.activeInHierarchy) gameObject.SendMessage(e.Item4); });
 		}
