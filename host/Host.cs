@@ -99,6 +99,7 @@ namespace Big2Host {
 			if (go == null) {
 				GUI.Press(name);
 				Frame();
+				if (!GUI.Drawn(name)) Out.WriteLine("no active object " + name);
 				return;
 			}
 			Input.mousePosition = ScreenPoint(go);

@@ -74,8 +74,8 @@ public class GamePlayer : AlertItemCallback
         {
             firstMove = false;
         }
-        // A known winner of the last round leads, whatever next says.
-        if (lastWinner != -1) {
+        // A known winner of the last round leads when the snapshot names no one to move.
+        if (lastWinner != -1 && next == -1) {
             this.next = lastWinner;
         }
         

@@ -851,7 +851,12 @@ public class LocalServer : MonoBehaviour
 			for (int i = 0; i < 4; i++)
 			{
 				tableCards[i] = gameState.tableCards[i];
+				_currentHands[i] = gameState.hands[i];
 			}
+			_next = gameState.turn;
+			_lastWinner = gameState.lastWinner;
+			_round = gameState.round;
+			_gameOver = !gameState.inGame;
 			_moveToBeat = null;
 			_consecutivePass = 0;
 			for (int j = 1; j < 4; j++)

@@ -201,6 +201,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
         // Extra score, truncated toward zero, e.g. 100 at 1.3 gives "+30", matching the cast in
         // ScoreMultiplierCallback.
         _scoreMultiplierText.text = "+" + ((int)(score * (scoreMultiplier - 1))).ToString();
+        _scoreMultiplierText.gameObject.SetActive(true);
 
 		// Slot 2 is the centre. One card goes in the centre, two and three cards are centred, and
 		// five fill every slot. Four cards or any other count is logged, and the slots stay as
@@ -352,6 +353,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
         }
 
         _points = 0;
+        _pointMultiplier = 1;
 
         _scoreMultiplier = scoreMultiplier;
         if (scoreMultiplier > 1)

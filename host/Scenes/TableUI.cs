@@ -61,7 +61,7 @@ namespace Big2Host {
 				t.players[i] = seatPlayer(seat);
 				t.players[i].playerInfoUI = seatUI(seat);
 			}
-			t.theyWin = TheyWin(t);
+			ui._TheyWin = t.theyWin = TheyWin(t);
 			return t;
 		}
 

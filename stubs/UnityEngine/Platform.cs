@@ -137,14 +137,18 @@ namespace UnityEngine {
 		public static Color color = Color.white;
 		static string nextName = "", focused = "";
 		static Dictionary<string, string> typed = new Dictionary<string, string>();
-		static List<string> pressed = new List<string>();
+		static List<string> pressed = new List<string>(), drawn = new List<string>();
 
 		/// <summary>Host side: the field named control gets text at the next OnGUI, and takes the focus.</summary>
 		public static void Type(string control, string text) { typed[control] = text; focused = control; }
 		/// <summary>Host side: the IMGUI button with this label reports a press at the next OnGUI.</summary>
 		public static void Press(string label) { pressed.Add(label); }
 
+		/// <summary>Host side: whether a button with this label was drawn in the last frame.</summary>
+		public static bool Drawn(string label) { return drawn.Contains(label); }
+
 		internal static void Frame(IEnumerable<MonoBehaviour> behaviours) {
+			drawn.Clear();
 			foreach (EventType t in new[] { EventType.Layout, EventType.Repaint }) {
 				Event.current.type = t;
 				foreach (MonoBehaviour mb in behaviours) if (mb.isActiveAndEnabled) Engine.Call(mb, "OnGUI");
@@ -163,7 +167,10 @@ namespace UnityEngine {
 			typed.Remove(name);
 			return maxLength > 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text;
 		}
-		internal static bool Pressed(string label) { return Event.current.type == EventType.Repaint && pressed.Contains(label); }
+		internal static bool Pressed(string label) {
+			drawn.Add(label);
+			return Event.current.type == EventType.Repaint && pressed.Contains(label);
+		}
 
 		public static string TextField(Rect position, string text) { return Field(text, 0); }
 		public static string TextField(Rect position, string text, int maxLength) { return Field(text, maxLength); }
