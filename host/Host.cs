@@ -130,7 +130,7 @@ namespace Big2Host {
 			Frame();
 		}
 
-		/// <summary>Prints the active objects (under name), each with its texts, sprite names and sound.</summary>
+		/// <summary>Prints the active objects (under name), children left to right, each with its texts, sprite names and sound.</summary>
 		public void Show(string name) {
 			IEnumerable<GameObject> roots;
 			if (name == "") {
@@ -158,7 +158,7 @@ namespace Big2Host {
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null && audio.clip != null) sb.Append(" (").Append(audio.clip.name).Append(audio.isPlaying ? " playing" : "").Append(" vol ").Append(audio.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append(')');
 			sb.Append('\n');
-			foreach (Transform t in go.transform) Print(t.gameObject, depth + 1, sb);
+			foreach (Transform t in go.transform.Cast<Transform>().OrderBy(t => t.localPosition.x)) Print(t.gameObject, depth + 1, sb);
 		}
 	}
 }
