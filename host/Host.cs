@@ -127,7 +127,17 @@ namespace Big2Host {
 				Frame();
 			}
 			Send(go, "OnMouseUp");
+			if (go && Over(go)) Send(go, "OnMouseUpAsButton");
 			Frame();
+		}
+
+		/// <summary>Whether the pointer is over the object's box collider, as it must be on release for a press to count as a tap.</summary>
+		static bool Over(GameObject go) {
+			BoxCollider2D box = go.GetComponent<BoxCollider2D>();
+			Camera cam = Camera.main;
+			if (box == null || cam == null) return false;
+			Vector3 d = cam.ScreenToWorldPoint(Input.mousePosition) - go.transform.position, s = go.transform.lossyScale;
+			return Math.Abs(d.x - box.offset.x * s.x) <= box.size.x * s.x / 2 && Math.Abs(d.y - box.offset.y * s.y) <= box.size.y * s.y / 2;
 		}
 
 		/// <summary>Prints the active objects (under name), children left to right, each with its texts, sprite names and sound.</summary>

@@ -120,6 +120,7 @@ public class ActivationPanelScript : MonoBehaviour
 				
 				// Hides the activation button once activation succeeds.
 				_activationButton.SetActive(false);
+				_photonClient._activated = true;
 				
 			} else {
 				int errorCode = Convert.ToInt32 ((long)data [ACTIVATION_ERRORCODE_KEY]);

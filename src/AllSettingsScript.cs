@@ -8,7 +8,7 @@ public class AllSettingsScript : MonoBehaviour {
 	public MusicControlScript _musicControl;
 	// Use this for initialization
 	void Start () {
-	
+		SmartLocalization.LanguageManager.Instance.ChangeLanguage (PreferenceHelper.GetLanguageKey ());
 	}
 	
 	// Update is called once per frame

@@ -511,7 +511,7 @@ public class Big2PhotonClient : MonoBehaviour
 	}
 
 	public void Login(string username, string password) {
-		if ( state == Big2ClientState.Disconnected || state == Big2ClientState.Connected ) {
+		if ( state == Big2ClientState.Disconnected || state == Big2ClientState.Connected || _anonymous && IsLoggedIn() ) {
 			state = Big2ClientState.LoggingIn ;
 			_username = username ;
 			_password = password ;
@@ -548,8 +548,9 @@ public class Big2PhotonClient : MonoBehaviour
 			FB.LogOut();
 		}
 
-		// Use new op to disconnect
+		// The server has no logout operation: the disconnect is the logout, and its clean-up follows here
 		_lbClient.Disconnect() ;
+		HandleLogoutResponse ( new OperationResponse { Parameters = new Dictionary<byte,object> { { 100, true } } } ) ;
 	}
 
 	private void HandleLoginResponse(OperationResponse operationResponse) {
@@ -615,9 +616,11 @@ public class Big2PhotonClient : MonoBehaviour
 				_topbar.UpdateScoreAndRounds ( _score, _played, _currentStreak ) ;
 				_topbar.UpdatePoints( _points ) ;
 
-				// Set preference to store username and password
-				PreferenceHelper.SaveUsername ( sentUsername ) ;
-				PreferenceHelper.SavePassword ( sentPassword ) ;
+				// Set preference to store username and password, which only an e-mail login sent
+				if ( !_anonymous && !_facebook ) {
+					PreferenceHelper.SaveUsername ( sentUsername ) ;
+					PreferenceHelper.SavePassword ( sentPassword ) ;
+				}
 				state = Big2ClientState.LoggedIn ;
 				SceneManager.LoadScene("03OnlineLobby");
 			}
@@ -940,7 +943,7 @@ public class Big2PhotonClient : MonoBehaviour
 					scale = height / 2.1f ;
 				}
 				actorInfo.sprite = Sprite.Create ( www.texture, new Rect ( 0 ,0 , www.texture.width, www.texture.height ), new Vector2 ( 0.5f, 0.5f ), scale ) ;
-				if ( _userInfoImageHandler != null ) {
+				if ( _userInfoImageHandler != null && getTablePositionFromActorNr( actorNr ) >= 0 ) {
 					_userInfoImageHandler(getTablePositionFromActorNr( actorNr )) ;
 				}
 			}

@@ -138,14 +138,14 @@ public class BuyConfirmationPanel : MonoBehaviour
 				ItemManager.Instance().AddItems(purchaseitemid, purchasequantity);
 				Big2PhotonClient.Instance().Points = points;
 				_topBar.UpdatePoints(points);
-				_alertPanel.addAlert("Alert.ThankYou", "Alert.TransactionComplete",new string[]{"Alert.Ok"});
+				_alertPanel.addAlert("Alert.ThankYou", "Alert.TransactionComplete",new string[]{"Alert.OK"});
 
 			}else{
 				int errorcode = System.Convert.ToInt32(dict[PURCHASE_ERRORCODE_KEY]);
 				
 				string errormessage = (string) dict[PURCHASE_ERRORMESSAGE_KEY];
 				Debug.LogError(errormessage);
-				_alertPanel.addAlert("Alert.BuyItemError", errormessage,new string[]{"Alert.Ok"});
+				_alertPanel.addAlert("Alert.BuyItemError", errormessage,new string[]{"Alert.OK"});
 			}
 		}
 	}

@@ -33,6 +33,7 @@ public class CancelRegistrationButton : MonoBehaviour
 			_wctLive.SetActive(false);
 		}
 		_HeadShotShader.material.mainTexture = _defaultTexture;
+		_registrationPanel._headshotImageScript._isHeadshotSet = false;
 		if (_fromTitleScreen) {
 			_tsLogin.gameObject.SetActive (true);
 			// The flag clears so the title login is only reopened once.

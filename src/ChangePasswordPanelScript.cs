@@ -233,6 +233,7 @@ public class ChangePasswordPanelScript : MonoBehaviour
 			if (res == 1){
                 gameObject.SetActive(false);
                 _alertPanel.addAlert("Alert.PasswordChanged", string.Empty, new string[] {"Alert.OK"});
+                PreferenceHelper.SavePassword(_player_password);
             }
 			else{
 

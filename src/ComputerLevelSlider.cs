@@ -64,7 +64,6 @@ public class ComputerLevelSlider : MonoBehaviour {
 		// The cast truncates, so only the right edge gives 49; anything short of it rounds down.
 		int level = (int) (_maxLevel * ((transform.position.x - leftLimit.position.x)/(rightLimit.position.x - leftLimit.position.x)));
 		PreferenceHelper.SaveBotLevel(level);
-		// Subscribers get the level counted from 1, while the saved value counts from 0.
-		_allSettings.SetBotLevel(level + 1); //Level is 0based, 0 = Level 1
+		_allSettings.SetBotLevel(level); //Level is 0based, 0 = Level 1
 	}
 }

@@ -104,6 +104,8 @@ public class DemoServerConnector : ServerConnector {
 	public override void nextGame(int[] pregameItems)
 	{
 		Debug.Log("NEXT GAME "+scenario);
+		// Each scripted hand is the player's lead, with or without the 3 of diamonds.
+		_userPlayer.lastWinner = _userPlayer.position;
 		switch (scenario) {
 		case DemoScenario.PlayAStraight:			
 			_messageTextL1.text = "Try";

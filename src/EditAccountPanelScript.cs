@@ -310,6 +310,7 @@ public class EditAccountPanelScript : MonoBehaviour
 			if (res == 1){
 
 				_photonClient.SetAlias(_player_alias);
+				if (_player_password.Length > 0) PreferenceHelper.SavePassword(_player_password);
 
                 if(_headshotImageScript._isHeadshotSet)
                 {

@@ -18,7 +18,7 @@ public class HTP_BackButton_Script : MonoBehaviour {
     public bool _p3;
 
 	// Use this for initialization
-	void Start () {
+	void OnEnable () {
         _p1 = true;
 	}
 	

@@ -59,10 +59,10 @@ public class LobbyTableRow : MonoBehaviour
 				if (System.Math.Abs (upy - downy) < 5) {
 
 						Debug.Log ("Clicked on tablename " + _tableName);
+						Big2PhotonClient.Instance ().JoinTable (_tableName);
 				} else {
 						Debug.Log ("ignore because moved = " + System.Math.Abs (upy - downy));
 				}
-				Big2PhotonClient.Instance ().JoinTable (_tableName);
 		}
 
 		public void SetBackgroundColor (Color color)

@@ -102,7 +102,7 @@ public class LocalServer : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if (_isSinglePlayer && PreferenceHelper.GetAutoSave())
+		if (_isSinglePlayer && MultiServerConnector._loadGame && PreferenceHelper.GetAutoSave())
 		{
 			SaveGameState();
 		}

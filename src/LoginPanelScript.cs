@@ -151,7 +151,7 @@ public class LoginPanelScript : MonoBehaviour {
 
 	
 	/// <summary>
-	/// Already logged in: skip the server and finish as on a successful response. Disconnected:
+	/// Already logged in: skip the server and finish as a successful login does, in the lobby. Disconnected:
 	/// start a login. Other states are only logged.
 	/// </summary>
 	public void SendLogin()
@@ -165,6 +165,7 @@ public class LoginPanelScript : MonoBehaviour {
 			}
 
 			DismissLoginView();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("03OnlineLobby");
 			break;
 		
 		case Big2PhotonClient.Big2ClientState.Disconnected:

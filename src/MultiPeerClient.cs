@@ -200,8 +200,10 @@ public class MultiPeerClient : MultiPeerClientInterface
 				}
 				else
 				{
-					_connectedIds.Add (recConnectionId);
+					int seated = _localServer.PlayerCount ();
 					_localServer.networkPlayerConnected (recHostId, recConnectionId, channelId);
+					if (_localServer.PlayerCount () > seated)
+						_connectedIds.Add (recConnectionId);
 				}
 			}
 			break;
@@ -671,7 +673,6 @@ public class MultiPeerClient : MultiPeerClientInterface
 
 	void JoinTableResult(IDictionary message)
 	{
-		// A refused join only logs an error and stays in the current scene.
 		if (!((bool)message ["result"])) 
 		{
 			Debug.LogError ("Cannot join table");

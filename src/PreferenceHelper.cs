@@ -150,7 +150,7 @@ public class PreferenceHelper
 
 	public static void SavePassword (string password)
 	{
-		PlayerPrefs.SetString (PasswordKey, password);
+		PlayerPrefs.SetString (PasswordKey, PlayerPrefs.GetInt (RememberMeKey) == 1 ? password : string.Empty);
 	}
 
 	public static string GetPassword ()

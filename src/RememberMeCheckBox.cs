@@ -24,6 +24,7 @@ public class RememberMeCheckBox : MonoBehaviour {
 	void Start () {
 		_Glow.SetActive(false);
 		_spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
+		_rememberMe = PlayerPrefs.GetInt(PreferenceHelper.RememberMeKey) == 1;
 		SetChecked(_rememberMe);
 	}
 
@@ -54,6 +55,7 @@ public class RememberMeCheckBox : MonoBehaviour {
 
 	void OnMouseDown(){
 		_rememberMe = ! _rememberMe;
+		PlayerPrefs.SetInt(PreferenceHelper.RememberMeKey, _rememberMe ? 1 : 0);
 		Debug.Log("On Mouse Down remember me "+_rememberMe);
 		SetChecked(_rememberMe);
 	}

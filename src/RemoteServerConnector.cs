@@ -162,6 +162,7 @@ public class RemoteServerConnector : ServerConnector
         this.next = turn;
 
         this.moveToBeat = moveToBeat;
+        this.consecutivePass = consecutivePass;
         Debug.Log ("next = " + this.next + " last winner = " + this.lastWinner + "    gameOver = " + this.gameOver);
 
         //create table cards
@@ -887,7 +888,7 @@ public class RemoteServerConnector : ServerConnector
         // Personal score and streak stats change only for non-private games.
         if(!client.isPrivateGame())
         {
-            client._score += (int)(scores[player.position] * scoreMultiplier[player.position]);
+            client._score += (int)(scores[player.position] * (scores[player.position] > 0 ? scoreMultiplier[player.position] : scoreInsurances[player.position]));
             
             client._played++;
             client._playedSince30++;

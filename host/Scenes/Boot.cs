@@ -27,6 +27,7 @@ namespace Big2Host {
 			top._streakText = Text("Streak", bar, "0", 2);
 			top._menu = Obj("Menu", bar, 4, -1, false);
 			Add<AllSettingsScript>(bar)._musicControl = Add<MusicControlScript>(bar, m => m._music = Obj<AudioSource>("Music", bar, a => { a.clip = new AudioClip("music"); a.loop = true; a.Play(); }));
+			SettingsPanel(bar);
 
 			Big2PhotonClient client = Obj<Big2PhotonClient>("Big2PhotonClient", null, c => {
 				c.ServerIP = serverHost;
@@ -35,6 +36,8 @@ namespace Big2Host {
 				c._defaultSprite = new Sprite("default headshot");
 				c.serverSprite = new Sprite("server");
 			});
+			Accounts(alerts, top, client);
+			TopBarPanels(alerts, top, client);
 			Add<DontDestroy>(Obj<LanguageManager>("LanguageManager").gameObject);
 			Add<DontDestroy>(Obj<AlrilioRevMobBanner>("0Revmob").gameObject);
 			if (toMenu) Obj<LoadMenuScene>("LoadMenuScene");

@@ -7,6 +7,9 @@ namespace Big2Host {
 			MainCamera();
 			Obj<SinglePlayerButton>("SinglePlayer", null, null, 0, -1);
 			Obj<HTP_HTPMenuButton>("HowToPlay", null, null, 0, -2);
+			OnlineEntries();
+			LocalPlay();
+			Obj<TestAchievement>("TestAchievement", null, t => t._alertPanel = AlertPanel.Instance());
 		}
 	}
 }

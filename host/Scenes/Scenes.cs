@@ -17,13 +17,13 @@ namespace Big2Host {
 			Add("00Boot", () => Boot(bootToMenu));
 			Add("01Title", () => SceneManager.LoadScene("02Menu2_02"));
 			Add("02Menu2_02", Menu);
-			Add("03OnlineLobby", Empty);
+			Add("03OnlineLobby", Lobby);
 			Add("04HostMultiGamePlay4", () => Table(false));
 			Add("04JoinMultiGamePlay4", () => Table(true));
-			Add("05OnlineGamePlay3", Empty);
+			Add("05OnlineGamePlay3", OnlineTable);
 			Add("06LookAtTable", Empty);
 			Add("08WaitingRoom", Empty);
-			Add("07HowToPlay1", Empty);
+			Add("07HowToPlay1", HowToPlay);
 			Add("09PractiseMode", Practice);
 		}
 

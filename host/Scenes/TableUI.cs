@@ -15,9 +15,10 @@ namespace Big2Host {
 
 		/// <summary>
 		/// The seats (the user's with its hand, Play, Pass, hint, sort and lock, and three opponents'), the card
-		/// factory, the coins and the win/lose show. seatPlayer and seatUI make an opponent's seat.
+		/// factory, the coins and the win/lose show. seatPlayer and seatUI make an opponent's seat; demo makes the user's
+		/// player the tutorial's.
 		/// </summary>
-		static TableParts TableSeats(Func<GameObject, GamePlayer> seatPlayer, Func<GameObject, PlayerUIInterface> seatUI) {
+		static TableParts TableSeats(Func<GameObject, GamePlayer> seatPlayer, Func<GameObject, PlayerUIInterface> seatUI, bool demo = false) {
 			TableParts t = new TableParts();
 			t.hand = Obj<InHandScript>("5inHAND", null, null, 0, -3);
 			GameObject card = Obj("Card");
@@ -31,7 +32,8 @@ namespace Big2Host {
 			Obj<CoinFactory>("CoinFactory", null, f => { f.coinPrefab = Engine.Prefab(coin); f._topBar = TopBar(); f._XOffsetLeft = -1; f._XOffsetRight = 1; f._YOffsetUp = 0; f._YOffsetDown = -1; });
 
 			GameObject you = Obj("You", null, 0, -2);
-			t.user = Add<UserGamePlayer>(you, u => u._inHAND = t.hand);
+			t.user = demo ? Add<DemoUserGamePlayer>(you) : Add<UserGamePlayer>(you);
+			t.user._inHAND = t.hand;
 			UserPlayerUI ui = t.userUI = Add<UserPlayerUI>(you);
 			t.user.playerInfoUI = ui;
 			ui.playedCards = Slots(you, 7);
@@ -205,15 +207,15 @@ namespace Big2Host {
 
 		/// <summary>
 		/// The win/lose show, active at load (its Start hides it). Its clip, once "TheyWon" is set, calls WinCam,
-		/// MuterTrigs, PowerUpChecker, WinCamoff, CardsOff and EndAnimation; the power-up badges call back their
-		/// multiplier when they appear.
+		/// MuterTrigs, PowerUpChecker, WinCamoff, CardsOff and EndAnimation (which brings the score card only once a
+		/// win's coins have flown, so it comes late); the power-up badges call back their multiplier when they appear.
 		/// </summary>
 		static TheyWinAnimationEvent TheyWin(TableParts t) {
 			TheyWinAnimationEvent w = Obj<TheyWinAnimationEvent>("TheyWin", null, null, 0, 0.5f);
 			GameObject go = w.gameObject;
 			Animator anim = Add<Animator>(go);
 			string[] clip = { "WinCam", "MuterTrigs", "PowerUpChecker", "WinCamoff", "CardsOff", "EndAnimation" };
-			float[] at = { 0.1f, 0.2f, 1f, 1.5f, 1.6f, 2f };
+			float[] at = { 0.1f, 0.2f, 1f, 1.5f, 1.6f, 4f };
 			for (int i = 0; i < clip.Length; i++) anim.AddEvent("TheyWon", true, at[i], clip[i]);
 			anim.AddEvent("TheyWon", false, 0.1f, "PowerUpReset");
 			anim.AddEvent("TheyWon", false, 0.1f, "ResetPowerUpItems");

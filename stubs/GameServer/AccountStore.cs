@@ -7,15 +7,16 @@ public class Account {
 	public string Uid, Email, Alias, Md5, Code, DeviceId, FbToken, Token;
 	public bool Activated, HasImage;
 	public int Points, Score, Played, GamesWon, PlayedSince30, ActiveStreak, WinStreak;
-	public List<int> Items = new List<int>();
+	public List<int> Items = new List<int>(new int[12]);
 
-	/// <summary>Counts one finished hand with the score it gave.</summary>
+	/// <summary>Counts one finished hand with the score it gave; a win earns the gold the client shows, a point a ten scored.</summary>
 	public void Record(int score) {
 		Score += score;
 		Played++;
 		PlayedSince30++;
 		if (score > 0) {
 			GamesWon++;
+			Points += (score + 9) / 10;
 			ActiveStreak++;
 			WinStreak = Math.Max(WinStreak, ActiveStreak);
 		} else {

@@ -1,6 +1,7 @@
 // Stand-in for the game server (master server, game server and its table plug-in), run in the same process by
-// the host or a test: logins, lobbies, tables whose empty seats hold seat-fillers, the deal, relayed moves and
-// scores by cards left. It checks only whose turn it is; the rules stay with the clients.
+// the host or a test: logins, lobbies, public tables whose empty seats hold seat-fillers (a private table waits for
+// the players who join it by name), the deal, relayed moves and scores by cards left. It checks only whose turn it
+// is; the rules stay with the clients.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +28,7 @@ public class GameServer {
 		Stop();
 		if (host != null && !Hosts.Contains(host.ToLowerInvariant())) Hosts.Add(host.ToLowerInvariant());
 		Current = new GameServer();
+		WebEndpoints.Register(Current);
 	}
 
 	/// <summary>Drops the server; its clients get disconnected.</summary>
@@ -218,7 +220,7 @@ public class GameServer {
 			Hashtable gp = (Hashtable)Get(p, ParameterCode.GameProperties) ?? new Hashtable();
 			t = new Table { Name = name, Lobby = (string)Get(p, ParameterCode.LobbyName) ?? lobby ?? "", Visible = !false.Equals(gp[GamePropertyKey.IsVisible]), Private = true.Equals(gp["private"]) };
 			tables.Add(t);
-			for (int i = 1; i < 4; i++) Occupy(t, i, Filler(t), new List<int>());
+			if (!t.Private) for (int i = 1; i < 4; i++) Occupy(t, i, Filler(t), new List<int>());
 		}
 		int seat = Array.FindIndex(t.Seats, a => a == null || a.Account == null);
 		Actor old = t.Seats[seat];
@@ -237,7 +239,7 @@ public class GameServer {
 		foreach (Actor a in t.Actors) actors[a.Nr] = a.Props;
 		Hashtable room = new Hashtable { { GamePropertyKey.IsOpen, true }, { GamePropertyKey.IsVisible, t.Visible }, { GamePropertyKey.MaxPlayers, (byte)4 },
 			{ "private", t.Private }, { "midgame", t.Running } };
-		for (int i = 0; i < 4; i++) room["player" + (i + 1)] = t.Seats[i].Nr;
+		for (int i = 0; i < 4; i++) room["player" + (i + 1)] = t.Seats[i] == null ? -1 : t.Seats[i].Nr;
 		Dictionary<byte, object> r = P(ParameterCode.ActorNr, me.Nr, ParameterCode.ActorList, t.Actors.Select(a => a.Nr).ToArray(), ParameterCode.GameProperties, room,
 			ParameterCode.PlayerProperties, actors, (byte)Big2Enum.Big2ResponseParams.JoinTableName, t.Name);
 		if (t.Running) r[(byte)Big2Enum.Big2ResponseParams.RejoinGameState] = new Hashtable { { "lastWinner", t.LastWinner }, { "turn", t.Turn },
@@ -291,11 +293,13 @@ public class GameServer {
 		SeatEvent(a.Table, a.Seat, a.Nr, a);
 	}
 
-	// A player leaves for good: a seat-filler takes the seat (and the cards), or the table closes with its last player.
+	// A player leaves for good: a seat-filler takes the seat (and the cards; between hands a private table's seat stays
+	// empty), or the table closes with its last player.
 	void Remove(Actor a) {
 		Table t = a.Table;
 		Vacate(a);
 		if (t.Humans == 0) { tables.Remove(t); Listed(t, true); return; }
+		if (t.Private && !t.Running) return;
 		Actor f = Filler(t);
 		Occupy(t, a.Seat, f, a.Hand);
 		Announce(f);
@@ -331,7 +335,7 @@ public class GameServer {
 		Table t = a.Table;
 		a.Ready = true;
 		Event(t, Big2PhotonEventCode.PregameItemsUsed, P(Big2PhotonParameterKey.PositionPregameItemsUsed, a.Seat, Big2PhotonParameterKey.PregameItems, items), a);
-		if (t.Seats.All(x => x.Ready)) Deal(t);
+		if (t.Seats.All(x => x != null && x.Ready)) Deal(t);
 	}
 
 	// The first hand is led by the holder of card 0, later ones by the last winner, as RemoteServerConnector.GotHand reckons.

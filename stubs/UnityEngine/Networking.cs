@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's low-level networking (UNET NetworkTransport) and the legacy Network class.
 // NetworkTransport sends real UDP datagrams on this machine's loopback, so two host processes can share a table:
 // a datagram is a kind byte (connect, accept, data, disconnect), a connection id (the sender's own on connect and
-// accept, the receiver's afterwards), then the payload.
+// accept, the receiver's afterwards), then the payload. A host shut down tells its peers it is gone, as they would
+// find by its silence.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -29,7 +30,10 @@ namespace UnityEngine.Networking {
 
 		public static void Init() { }
 		public static void Shutdown() {
-			foreach (Host h in hosts) if (h != null) h.socket.Close();
+			foreach (Host h in hosts) if (h != null) {
+				foreach (KeyValuePair<int, int> r in h.remoteIds) if (h.peers.ContainsKey(r.Key)) SendRaw(h, h.peers[r.Key], Disconnect_, r.Value, null, 0);
+				h.socket.Close();
+			}
 			hosts.Clear();
 		}
 
