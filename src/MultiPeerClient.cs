@@ -675,7 +675,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 	{
 		if (!((bool)message ["result"])) 
 		{
-			Debug.LogError ("Cannot join table");
+			JoinTableFailed ((string)message ["reason"]);
 		}
 		else 
 		{
