@@ -62,6 +62,7 @@ public class OnlineTests {
 			p.Do("tap 0TableRow", "wait 1");
 			Assert.True(p.Until(() => GameObject.Find("Player0/Seated/Name") != null));
 			Assert.Equal(new[] { "Player1", "Guest2", "Bot 2", "Bot 3" }, Enumerable.Range(0, 4).Select(i => Text("Player" + i + "/Seated/Name")));
+			Assert.Equal("Player1", Text("Seat3/Name")); // the table's seat left of the guest shows its player
 			// a passer-by whose picture arrives after it has left again
 			Big2LoadBalancingClient bob = Friend("bob");
 			bob.OpJoinRoom(ann.CurrentRoom.Name, null);

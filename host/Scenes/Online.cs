@@ -48,7 +48,7 @@ namespace Big2Host {
 		/// </summary>
 		static void OnlineTable() {
 			MainCamera();
-			TableParts parts = TableSeats(seat => Add<RemoteGamePlayer>(seat), RemoteSeat);
+			TableParts parts = TableSeats(seat => Add<RemoteGamePlayer>(seat), BotSeat);
 			RemoteServerConnector connector = Obj<RemoteServerConnector>("Connector", null, c => { c.player = parts.user; c.players = parts.players; });
 			ScoreCardScript card = connector.scoreCard = TableCard(parts, connector);
 			card._practiceButton = Obj<PracticeButton>("Practice", parts.buttons, null, 2, 0, false).gameObject;
@@ -65,23 +65,6 @@ namespace Big2Host {
 
 		static ChatMenuButton ChatButton(string name, GameObject parent, ChatMenuScript chat, float x, float y) {
 			return Obj<ChatMenuButton>(name, parent, b => { b._chatMenu = chat; b._blink = Sprite("Blink", b.gameObject, "blink", 0, 0, false).gameObject; }, x, y);
-		}
-
-		/// <summary>An opponent's seat: its player (score) or an empty seat, cards left, played cards, bubble and turn bar.</summary>
-		static PlayerUIInterface RemoteSeat(GameObject seat) {
-			RemotePlayerUI ui = Add<RemotePlayerUI>(seat);
-			ui._profile = ui._playerDisplay = Obj("Player", seat);
-			ui._emptyDisplay = Sprite("Empty", seat, "empty seat", 0, 0, false).gameObject;
-			ui._nameMesh = Text("Name", ui._playerDisplay);
-			ui._scoreObject = Obj("ScoreBox", ui._playerDisplay, 0, -0.5f);
-			ui._scoreMesh = Text("Score", ui._scoreObject, "0");
-			ui._cardCount = Obj("CardsLeft", seat, 1, 0);
-			ui._cardLeftMesh = Text("Count", ui._cardCount, "-");
-			ui._messageMesh = Text("Message", seat, "", 0, 1.5f);
-			ui.playedCards = Slots(seat, 5);
-			ui._messageBubble = Bubble(seat);
-			ui._progBar = Sprite("TurnBar", seat, "turn bar", 0, -1, false);
-			return ui;
 		}
 	}
 }
