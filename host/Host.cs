@@ -140,7 +140,7 @@ namespace Big2Host {
 			return Math.Abs(d.x - box.offset.x * s.x) <= box.size.x * s.x / 2 && Math.Abs(d.y - box.offset.y * s.y) <= box.size.y * s.y / 2;
 		}
 
-		/// <summary>Prints the active objects (under name), children left to right, each with its texts, sprite names and sound.</summary>
+		/// <summary>Prints the active objects (under name), children left to right, each with its texts (and their colour unless white), sprite names and sound.</summary>
 		public void Show(string name) {
 			IEnumerable<GameObject> roots;
 			if (name == "") {
@@ -161,6 +161,7 @@ namespace Big2Host {
 			sb.Append(' ', depth * 2).Append(go.name);
 			TextMesh text = go.GetComponent<TextMesh>();
 			if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+			if (text != null && !string.IsNullOrEmpty(text.text) && text.color.r + text.color.g + text.color.b < 3) sb.Append(string.Format(CultureInfo.InvariantCulture, " <{0:0.00} {1:0.00} {2:0.00}>", text.color.r, text.color.g, text.color.b));
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
 			Renderer r = go.GetComponent<Renderer>();

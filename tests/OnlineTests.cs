@@ -122,6 +122,26 @@ public class OnlineTests {
 	}
 
 	[Fact]
+	public void AThreeOfAKindEarnsItsAchievementOnceForTheAccount() {
+		using (Play p = Start()) {
+			GameServer.Rng = new System.Random(47); // the guest holds 3D, three jacks and three aces
+			p.Do("tap PlayAsGuest", "wait 1", "tap QuickPlay");
+			Ready(p);
+			p.Do("tap 3D", "tap Play");
+			Assert.True(p.Until(() => Me.IsMyTurn() && Table.moveToBeat == null));
+			p.Do("tap JD", "tap JC", "tap JH", "tap Play", "wait 0.5");
+			Assert.Equal("The Three", Text("AchievementItem(Clone)/Name"));
+			Assert.Equal(1, Big2PhotonClient.Instance().Points);
+			Assert.True(p.Until(() => Me.IsMyTurn() && Table.moveToBeat == null));
+			p.Do("tap AC", "tap AH", "tap AS", "tap Play", "wait 0.5");
+			Assert.Equal(6, Me.myCards.Count);
+			Assert.Equal(1, Big2PhotonClient.Instance().Points); // no second time
+			p.Do("tap LeaveTable", "wait 1", "tap LobbyLogout", "wait 1", "tap PlayAsGuest", "wait 1");
+			Assert.Equal("1", Text("1TopBar/Points")); // the account kept the points
+		}
+	}
+
+	[Fact]
 	public void APlayerLoggedOutMidHandRejoinsItWithItsPassesAndLeavesForTheLobby() {
 		using (Play p = Start(3)) {
 			p.Do("tap FacebookLogin", "wait 1", "tap QuickPlay");

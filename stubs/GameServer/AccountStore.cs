@@ -8,6 +8,8 @@ public class Account {
 	public bool Activated, HasImage;
 	public int Points, Score, Played, GamesWon, PlayedSince30, ActiveStreak, WinStreak;
 	public List<int> Items = new List<int>(new int[12]);
+	/// <summary>The achievement ids the account has earned online.</summary>
+	public List<int> Achievements = new List<int>();
 
 	/// <summary>Counts one finished hand with the score it gave; a win earns the gold the client shows, a point a ten scored.</summary>
 	public void Record(int score) {

@@ -1,7 +1,8 @@
 // Stand-in for the game server (master server, game server and its table plug-in), run in the same process by
 // the host or a test: logins, lobbies, public tables whose empty seats hold seat-fillers (a private table waits for
-// the players who join it by name), the deal, relayed moves and scores by cards left. It checks only whose turn it
-// is; the rules stay with the clients.
+// the players who join it by name), the deal, relayed moves and scores by cards left, and the online achievements
+// that the game's own checks (AchievementManager) find, once an account. It checks only whose turn it is; the rules
+// stay with the clients.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ public class GameServer {
 	public static GameServer Current { get; private set; }
 
 	public readonly AccountStore Accounts = new AccountStore();
+	readonly AchievementManager achievements = new AchievementManager();
 	readonly List<Session> sessions = new List<Session>();
 	readonly List<Table> tables = new List<Table>();
 	int tableCount;
@@ -357,6 +359,7 @@ public class GameServer {
 
 	void Move(Actor a, int[] cards) {
 		Table t = a.Table;
+		int[] earned = Earn(a, achievements.checkForMoveAchievement(cards), achievements.checkForBeatMoveAchievement(cards, t.ToBeat));
 		foreach (int c in cards) a.Hand.Remove(c);
 		if (cards.Length > 0) {
 			t.ToBeat = cards;
@@ -368,8 +371,17 @@ public class GameServer {
 		t.Turn = (a.Seat + 1) % 4;
 		t.Wait = FillerDelay;
 		Event(t, Big2PhotonEventCode.MakingMove, P(Big2PhotonParameterKey.position, a.Seat, Big2PhotonParameterKey.cards, cards, Big2PhotonParameterKey.remaining, a.Hand.Count,
-			Big2PhotonParameterKey.achievements, new int[0], Big2PhotonParameterKey.pointMultiplier, 1));
+			Big2PhotonParameterKey.achievements, earned, Big2PhotonParameterKey.pointMultiplier, 1));
 		if (a.Hand.Count == 0) Score(a, cards);
+	}
+
+	// The online twins (16 above) of the ids the game's checks gave that the player's account has not earned yet, with their points.
+	int[] Earn(Actor a, params int[] ids) {
+		if (a.Account == null) return new int[0];
+		int[] earned = ids.Where(id => id >= 0).Select(id => id + 16).Except(a.Account.Achievements).ToArray();
+		a.Account.Achievements.AddRange(earned);
+		a.Account.Points += achievements.totalPointsForAchievements(earned);
+		return earned;
 	}
 
 	// Each loser pays for the cards left; the winner gets what they pay. Players away from the table leave after the hand.
@@ -381,8 +393,6 @@ public class GameServer {
 			scores[i] = -Big2Rules.scoreForCardsLeft(t.Seats[i].Hand.Count);
 			scores[winner.Seat] -= scores[i];
 		}
-		Event(t, Big2PhotonEventCode.TableScoreing, P(Big2PhotonParameterKey.score, scores, Big2PhotonParameterKey.cards, lastMove, Big2PhotonParameterKey.achievements, new int[0],
-			Big2PhotonParameterKey.scoreMultiplier, new float[] { 1, 1, 1, 1 }, Big2PhotonParameterKey.scoreInsurances, new float[] { 1, 1, 1, 1 }, Big2PhotonParameterKey.pointMultiplier, 1));
 		t.Running = false;
 		t.LastWinner = winner.Seat;
 		foreach (Actor a in t.Seats) {
@@ -392,6 +402,9 @@ public class GameServer {
 			a.Props["score"] = a.Total;
 			a.Props["played"] = (int)a.Props["played"] + 1;
 		}
+		int[] earned = Earn(winner, winner.Account == null ? -1 : achievements.checkForStreakAchievement(winner.Account.ActiveStreak), achievements.checkForScoreAchievement(scores, winner.Seat));
+		Event(t, Big2PhotonEventCode.TableScoreing, P(Big2PhotonParameterKey.score, scores, Big2PhotonParameterKey.cards, lastMove, Big2PhotonParameterKey.achievements, earned,
+			Big2PhotonParameterKey.scoreMultiplier, new float[] { 1, 1, 1, 1 }, Big2PhotonParameterKey.scoreInsurances, new float[] { 1, 1, 1, 1 }, Big2PhotonParameterKey.pointMultiplier, 1));
 		foreach (Actor a in t.Seats.Where(x => x.Account == null).ToArray()) Ready(a, new int[0]);
 		foreach (Actor a in t.Seats.Where(x => x.Account != null && x.Session == null).ToArray()) Remove(a);
 	}
