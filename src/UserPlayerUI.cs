@@ -237,7 +237,7 @@ public class UserPlayerUI : PlayerUIInterface {
 	/// </summary>
 	public override void SetCards(CardObject[] icards) {
 
-		if(Enumerable.SequenceEqual(_cards,icards)){
+		if(Enumerable.SequenceEqual(_cards,icards,ReferenceEqualityComparer.Instance)){
 			UnhideAttemptedMove();
 			return;
 		}

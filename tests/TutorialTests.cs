@@ -41,4 +41,13 @@ public class TutorialTests {
 			Assert.Equal("02Menu2_02", SceneManager.GetActiveScene().name);
 		}
 	}
+
+	[Fact]
+	public void ATopicDealingTheHandAlreadyShownPlaysTheTappedCard() {
+		using (Play p = new Play()) {
+			p.Do("wait 1", "tap HowToPlay", "wait 0.5", "tap Advanced", "tap Try", "tap Play", "wait 2.5", "tap Interface", "wait 1.5", "tap Shortcuts", "wait 1.5", "tap 3D", "tap Play");
+			Assert.Null(Text("Toast/Message"));
+			Assert.DoesNotContain(Play.Find("5inHAND").transform.Cast<Transform>(), t => t.name == "3D");
+		}
+	}
 }
