@@ -160,8 +160,10 @@ namespace Big2Host {
 			if (!go.activeInHierarchy) return;
 			sb.Append(' ', depth * 2).Append(go.name);
 			TextMesh text = go.GetComponent<TextMesh>();
-			if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
-			if (text != null && !string.IsNullOrEmpty(text.text) && text.color.r + text.color.g + text.color.b < 3) sb.Append(string.Format(CultureInfo.InvariantCulture, " <{0:0.00} {1:0.00} {2:0.00}>", text.color.r, text.color.g, text.color.b));
+			if (text != null && !string.IsNullOrEmpty(text.text)) {
+				sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+				if (text.color.r + text.color.g + text.color.b < 3) sb.Append(string.Format(CultureInfo.InvariantCulture, " <{0:0.00} {1:0.00} {2:0.00}>", text.color.r, text.color.g, text.color.b));
+			}
 			SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
 			if (sr != null && sr.sprite != null) sb.Append(" [").Append(sr.sprite.name).Append(']');
 			Renderer r = go.GetComponent<Renderer>();
