@@ -29,6 +29,8 @@ public class BotGamePlayer : GamePlayer
 	private int _botRound;
 	BotState _state;
 	Thread m_Thread;
+	// One generator for all simulations: generators made one after another can share a time seed.
+	private System.Random _random = new System.Random();
 	public BotState CurrentState
 	{
 		get
@@ -281,9 +283,9 @@ public class BotGamePlayer : GamePlayer
 		
 		_rubbish2Moves.Clear ();
 		foreach (Move move in _my2Moves) {
-			// The same idea for pairs, with a threshold of 39. A pair whose card appears in a
-			// five-card move scoring 301 to 400 stays rubbish but is flagged for pairing into that
-			// kind of move. Any other five-card use clears the flag.
+			// The same idea for pairs, with a threshold of 39. A pair whose cards appear only in
+			// five-card moves scoring 301 to 400 stays rubbish but is flagged for pairing into that
+			// kind of move. Any other five-card use, in whatever order, clears the rubbish flag.
 			if (move._cards [0] > 39) {
 				move._rubbish = false;
 			} else if (!move._rubbish) {
@@ -303,8 +305,8 @@ public class BotGamePlayer : GamePlayer
 								move._rubbishPairForFullHouse = true;
 							} else {
 								move._rubbish = false;
+								break;
 							}
-							break;
 						}
 					}
 				}
@@ -565,7 +567,9 @@ public class BotGamePlayer : GamePlayer
 				} 
 				if(!foundRubbishTopNPair){
 					foreach(Move move in allFHMoves){
-						newFHMoves.Add(move);
+						if(finalScores[i] == move._score){
+							newFHMoves.Add(move);
+						}
 					}
 				}
 			}
@@ -712,7 +716,7 @@ public class BotGamePlayer : GamePlayer
 			arrayShuffle.Add(val);
 		}
 
-		System.Random rnd = new System.Random();
+		System.Random rnd = _random;
 
 		// Fisher-Yates shuffle: each slot i is swapped with a random slot from i onward.
 		for(int i=0; i<arrayShuffle.Count; ++i)

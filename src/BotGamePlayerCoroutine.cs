@@ -32,6 +32,9 @@ public class BotGamePlayerCoroutine : GamePlayer
 
     private int _botRound;
 
+    // One generator for all simulations: generators made one after another can share a time seed.
+    private System.Random _random = new System.Random();
+
     private BotState _state;
     public BotState CurrentState
     {
@@ -380,8 +383,10 @@ public class BotGamePlayerCoroutine : GamePlayer
                             if (fiveMove._score > 300 && fiveMove._score < 401)
                                 move._rubbishPairForFullHouse = true;
                             else
+                            {
                                 move._rubbish = false;
-                            break;
+                                break;
+                            }
                         }
                     }
                 }
@@ -407,7 +412,7 @@ public class BotGamePlayerCoroutine : GamePlayer
         {
             Debug.LogError("Send move next = " + next + " position = " + position);
             CurrentState = BotState.Idle;
-            yield return false;
+            yield break;
         }
 
         List<Move> my1Avail = new List<Move>();
@@ -695,7 +700,8 @@ public class BotGamePlayerCoroutine : GamePlayer
             {
                 foreach (Move move in fullhouses)
                 {
-                    leftover.Add(move);
+                    if (fhscores[i] == move._score)
+                        leftover.Add(move);
                 }
             }
         }
@@ -870,7 +876,7 @@ public class BotGamePlayerCoroutine : GamePlayer
         {
             mixedCardsLeft.Add(i);
         }
-        System.Random random = new System.Random();
+        System.Random random = _random;
         for (int i = 0; i < mixedCardsLeft.Count; i++)
         {
             // Fisher-Yates shuffle: position i swaps with a random index from i to Count-1, so
@@ -1158,6 +1164,7 @@ public class BotGamePlayerCoroutine : GamePlayer
     public void AbortSendingMove()
     {
         Debug.Log("We got interrupted?? why??");
+        StopCoroutine("SendMove");
         CurrentState = BotState.Idle;
     }
 
