@@ -232,8 +232,8 @@ public class Big2PhotonClient : MonoBehaviour
 
 	public virtual void OnOperationResponse(OperationResponse operationResponse)
 	{
-		Debug.Log( string.Format( "OnOperationResponse: {0}", operationResponse.ToStringFull() ) ) ;
-		DebugReturn( string.Format( "OnOperationResponse: {0}", operationResponse.ToStringFull() ) ) ;
+		Debug.Log( string.Format( "OnOperationResponse: {0}", operationResponse.ToString() ) ) ;
+		DebugReturn( string.Format( "OnOperationResponse: {0}", operationResponse.ToString() ) ) ;
 		switch ( operationResponse.OperationCode ) {
 		case (byte) OperationCode.Authenticate: if ( operationResponse.Parameters.ContainsKey( (byte) ParameterCode.Data ) ) {
 				DebugReturn("Login response");
@@ -555,7 +555,7 @@ public class Big2PhotonClient : MonoBehaviour
 
 	private void HandleLoginResponse(OperationResponse operationResponse) {
 		if (operationResponse.ReturnCode == 0) {
-			Debug.Log (operationResponse.ToStringFull () ) ;
+			Debug.Log (operationResponse.ToString () ) ;
 			_uid = _lbClient.UserId ;
 			_alias = _lbClient.NickName ;
 			Dictionary<string,object> contents = operationResponse[ParameterCode.Data] as Dictionary<string,object>;

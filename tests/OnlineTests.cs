@@ -54,7 +54,9 @@ public class OnlineTests {
 			Pump(ann, ClientState.JoinedLobby);
 			ann.CreateRandomTable();
 			Pump(ann, ClientState.Joined);
+			Debug.ShowLogs = true;
 			p.Do("tap PlayAsGuest", "wait 1");
+			Assert.DoesNotContain(Big2PhotonClient.Instance()._jwtToken, p.Output + Big2PhotonClient.Instance().DebugOutput); // the login's token stays out of the logs
 			Assert.Equal("Normal", Text("Lobby/RoomName"));
 			Assert.Equal("Player1 1 / 4", Text("0TableRow/Name") + " " + Text("0TableRow/Seats"));
 			p.Do("drag 0TableRow 0 0.2", "wait 1"); // a drag released on the row is no tap

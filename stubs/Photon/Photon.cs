@@ -51,6 +51,11 @@ namespace ExitGames.Client.Photon {
 		public string ToStringFull() {
 			return string.Format("OperationResponse {0}: ReturnCode: {1} ({2}). Parameters: {3}", OperationCode, ReturnCode, DebugMessage, Hashtable.Show(Parameters));
 		}
+
+		/// <summary>The short form, without the parameters.</summary>
+		public override string ToString() {
+			return string.Format("OperationResponse {0}: ReturnCode: {1}.", OperationCode, ReturnCode);
+		}
 	}
 
 	public class EventData {
