@@ -179,6 +179,7 @@ public class Big2PhotonClient : MonoBehaviour
 		case Big2ClientState.LoggedIn: return true ;
 		case Big2ClientState.EnteringRoom: return true ;
 		case Big2ClientState.InRoom: return true ;
+		case Big2ClientState.LeavingRoom: return true ;
 		case Big2ClientState.LookingAtTable: return true  ;
 		case Big2ClientState.EnteringTable: return true ;
 		case Big2ClientState.InTable: return true  ;
