@@ -899,7 +899,8 @@ public class Big2PhotonClient : MonoBehaviour
 		} else {
 			scale = height / 2.1f ;
 		}
-		this._imageSprite = Sprite.Create ( www.texture, new Rect ( 0 ,0 , www.texture.width, www.texture.height ), new Vector2 ( 0.5f, 0.5f ), scale ) ;
+		this._imageSprite = www.error != null ? _defaultSprite : Sprite.Create ( www.texture, new Rect ( 0 ,0 , www.texture.width, www.texture.height ), new Vector2 ( 0.5f, 0.5f ), scale ) ;
+		www.Dispose () ;
 		if ( _imageHandler != null ) {
 			_imageHandler() ;
 		}
@@ -943,11 +944,12 @@ public class Big2PhotonClient : MonoBehaviour
 				} else {
 					scale = height / 2.1f ;
 				}
-				actorInfo.sprite = Sprite.Create ( www.texture, new Rect ( 0 ,0 , www.texture.width, www.texture.height ), new Vector2 ( 0.5f, 0.5f ), scale ) ;
+				actorInfo.sprite = www.error != null ? _defaultSprite : Sprite.Create ( www.texture, new Rect ( 0 ,0 , www.texture.width, www.texture.height ), new Vector2 ( 0.5f, 0.5f ), scale ) ;
 				if ( _userInfoImageHandler != null && getTablePositionFromActorNr( actorNr ) >= 0 ) {
 					_userInfoImageHandler(getTablePositionFromActorNr( actorNr )) ;
 				}
 			}
+			www.Dispose () ;
 		} else {
 			actorInfo.sprite = _defaultSprite ;
 			if ( (actorInfo.uid != null) && (actorInfo.uid.Equals( uid ) ) && ( _userInfoImageHandler != null ) && (getTablePositionFromActorNr( actorNr ) >= 0 ) ) {
