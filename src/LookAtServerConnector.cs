@@ -9,7 +9,7 @@ public class LookAtServerConnector : ServerConnector {
 	public int consecutivePass = 0;
 
 	private void Start(){
-		// gameOver starts true so that a leave event before any round ends still resets that seat
+		// gameOver starts true so that a leave event before any move is seen still resets that seat
 		// and the score card.
 		gameOver = true;
 		scoreList = new List<int[]>();
@@ -27,7 +27,7 @@ public class LookAtServerConnector : ServerConnector {
 			UserInfo info = Big2PhotonClient.Instance ().userinfos[i];
 			// An empty seat still gets its info and position set, so a later event can address it
 			// by index.
-			if (info.uid == null) {
+			if (info == null || info.uid == null) {
 				players[i].SetGamePlayerInfo(info);
 				players[i].position = i;
 				continue;
@@ -284,6 +284,7 @@ public class LookAtServerConnector : ServerConnector {
 	}
 
 	private void GotMove(int position, int[] cards, int remaining, int[] achievementIds){
+		gameOver = false;
 		players [position].SetCardsLeft (remaining);
 		tableCards [position] = new List<int>(cards);
 		// The mover's own slot now holds their cards, and the next seat's previous play is cleared
@@ -354,7 +355,7 @@ public class LookAtServerConnector : ServerConnector {
 		int[] scores = new int[4];
 		for (int i = 0; i < 4; i++) {
 			UserInfo info = Big2PhotonClient.Instance ().userinfos [i];
-			if (info.uid == null) {
+			if (info == null || info.uid == null) {
 				scores [i] = 0;
 			} else {
 				scores [i] = info.score;
