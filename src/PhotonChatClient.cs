@@ -50,9 +50,8 @@ public class PhotonChatClient : MonoBehaviour, IChatClientListener {
     }
 
     /// <summary>
-    /// Runs on every game state change but acts only from a settled state. It connects only from
-    /// Disconnected and disconnects only from Connected, so calls while Connecting or Disconnecting
-    /// do nothing.
+    /// Runs on every game state change. It connects only from Disconnected and disconnects from
+    /// Connecting or Connected, so calls while Disconnecting do nothing.
     /// </summary>
     public void ClientStateChange(Big2PhotonClient.Big2ClientState state) {
         if (Big2PhotonClient.IsLoggedIn() && !string.IsNullOrEmpty(Big2PhotonClient._alias)) {
@@ -60,7 +59,7 @@ public class PhotonChatClient : MonoBehaviour, IChatClientListener {
                 ConnectToChatServerAs(Big2PhotonClient._alias);
         }
         else {
-            if (ClientState == ChatClientState.Connected) {
+            if (ClientState == ChatClientState.Connecting || ClientState == ChatClientState.Connected) {
                 ChatClient.Disconnect();
                 ClientState = ChatClientState.Disconnecting;
             }
