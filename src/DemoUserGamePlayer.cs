@@ -24,7 +24,8 @@ public class DemoUserGamePlayer : UserGamePlayer {
         string reason = string.Empty;
 
         // A move still awaiting the server's answer blocks a second send.
-        if (null != attemptedMove)
+        bool pending = null != attemptedMove;
+        if (pending)
         {
             valid = false;
             reason = LanguageManager.Instance.GetTextValue("Big2Rules.AttemptedMoveNotNull");
@@ -90,7 +91,10 @@ public class DemoUserGamePlayer : UserGamePlayer {
             Debug.Log("Error " + reason);
             ShowToast("Invalid Move", reason);
             // Cleared so the player can pick again; a failed attempt never blocks the next one.
-            attemptedMove = null;
+            if (!pending)
+            {
+                attemptedMove = null;
+            }
             playerInfoUI.DeselectAll();
         }
         else

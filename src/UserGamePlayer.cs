@@ -396,7 +396,8 @@ public class UserGamePlayer : GamePlayer {
         string message = string.Empty;
 
         // A move already sent and not yet confirmed blocks a second send.
-        if (attemptedMove != null) {
+        bool pending = attemptedMove != null;
+        if (pending) {
             isValid = false;
             message = LanguageManager.Instance.GetTextValue("Big2Rules.AttemptedMoveNotNull");
         }
@@ -497,7 +498,9 @@ public class UserGamePlayer : GamePlayer {
 
         if (!isValid) {
             ShowToast("Invalid Move", message);
-            attemptedMove = null;
+            if (!pending) {
+                attemptedMove = null;
+            }
             playerInfoUI.DeselectAll();
         } else {
             

@@ -93,6 +93,17 @@ public class TableTests {
 	}
 
 	[Fact]
+	public void PlayingAgainWhileAMoveAwaitsConfirmationKeepsThatMove() {
+		int[][] hands = { new[] { 4, 20, 30 }, new[] { 51 }, new[] { 10, 11 }, new[] { 12, 13, 14 } };
+		using (Play p = new Play(null, Saved(0, 0, hands, null, 2))) {
+			p.Do("wait 1", "tap SinglePlayer", "wait 4", "tap Resume", "tap 4D", "tap Play", "tap Play");
+			Assert.Equal("Your last move is still being checked.", Text("Toast/Message"));
+			p.Do("tap Alert.Yes");
+			Assert.Equal(2, Me.myCards.Count);
+		}
+	}
+
+	[Fact]
 	public void AGameSavedMidHandResumesWhereItWasLeft() {
 		int[][] hands = { new[] { 5, 25, 33, 40 }, new[] { 1, 9, 17 }, new[] { 2, 14 }, new[] { 3, 15, 27, 35 } };
 		int[][] table = { null, new int[0], new[] { 10 }, new[] { 21 } };
