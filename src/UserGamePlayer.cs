@@ -135,10 +135,10 @@ public class UserGamePlayer : GamePlayer {
         }
         
         if (next == position) {
-            _moveTime = _firstMoveTime;
             UpdateAvailables();
             playerInfoUI.EnablePlay();
             StartMoveCountDown( "dealt hand" );
+            _timeLeft = _firstMoveTime;
         } else {
             playerInfoUI.DisablePlay();
         }

@@ -104,6 +104,22 @@ public class TableTests {
 	}
 
 	[Fact]
+	public void AfterLeadingADealTheLaterTurnsHaveTheNormalMoveTime() {
+		int[][] hands = { new[] { 4 }, new[] { 1, 5, 9 }, new[] { 2, 6 }, new[] { 3, 7, 11 } };
+		using (Play p = new Play(null, Saved(0, 0, hands, null, 2))) {
+			p.Do("wait 1", "tap SinglePlayer", "wait 4", "tap Resume", "tap 4D", "tap Play");
+			Assert.True(p.Until(() => GameObject.Find("Ready") != null, 15));
+			p.Do("tap Ready");
+			Assert.True(p.Until(() => Me.myCards.Count == 13 && Me.IsMyTurn()), "the last winner leads the deal");
+			p.Do("tap Hint", "tap Play");
+			Assert.True(p.Until(Me.IsMyTurn));
+			p.Do("wait 3");
+			// 12 s of 15 left, not 27 of 30
+			Assert.InRange(GameObject.Find("You/TurnBar").GetComponent<SpriteRenderer>().material.GetFloat("_Fraction"), 0.75f, 0.85f);
+		}
+	}
+
+	[Fact]
 	public void AGameSavedMidHandResumesWhereItWasLeft() {
 		int[][] hands = { new[] { 5, 25, 33, 40 }, new[] { 1, 9, 17 }, new[] { 2, 14 }, new[] { 3, 15, 27, 35 } };
 		int[][] table = { null, new int[0], new[] { 10 }, new[] { 21 } };
