@@ -665,7 +665,7 @@ public class LocalServer : MonoBehaviour
 			bool flag = true;
 			for (int i = 0; i < 4; i++)
 			{
-				if (!_readyChart[i] && !_seatChart[i].isBot)
+				if (_seatChart[i] == null || (!_readyChart[i] && !_seatChart[i].isBot))
 				{
 					flag = false;
 					break;
@@ -683,6 +683,7 @@ public class LocalServer : MonoBehaviour
 			_consecutivePass = 0;
 			_moveToBeat = null;
 			_gameOver = false;
+			_midGame = true;
 			int[,] hands = deck.getHands(4, 13);
 			for (int k = 0; k < 4; k++)
 			{
@@ -712,7 +713,7 @@ public class LocalServer : MonoBehaviour
 				ServerUser serverUser = _seatChart[k];
 				Hashtable hashtable2 = new Hashtable();
 				hashtable2.Add("eventType", (byte)108);
-				hashtable2.Add("position", num);
+				hashtable2.Add("position", k);
 				hashtable2.Add("hand", array);
 				if (serverUser.isBot)
 				{
