@@ -59,8 +59,8 @@ public class MultiPeerClient : MultiPeerClientInterface
 		} else {
 			//i am a client connect to the server telling them i am alive
 			if (_myConnectionId != -1) {
-				// _lastPing is refreshed by a ping event (eventType 199) from the server and by a
-				// successful join, so this measures how long the server has been silent.
+				// _lastPing is set on connecting and refreshed by a ping event (eventType 199) from the
+				// server and by a successful join, so this measures how long the server has been silent.
 				double secondsFromLastPing = (DateTime.UtcNow - _lastPing).TotalSeconds;
 
 				//last ping was 30 seconds ago i will pretend the server has disconnected
@@ -293,6 +293,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 		// The Bluetooth plugin has already connected to the host at this point, so this UNET
 		// connection goes to the local bridge port.
 		_myConnectionId = NetworkTransport.Connect(_myHostId, kLocalIp, kPort, 0, out error);
+		_lastPing = DateTime.UtcNow;
 		if (error != (byte)NetworkError.Ok)
 		{
 			NetworkError nerror = (NetworkError)error;
@@ -413,7 +414,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 			// Bluetooth is off, so the server start is postponed. OnBluetoothAdapterEnabled reads
 			// _desiredMode to finish it.
 			_desiredMode = BluetoothMultiplayerMode.Server;
-			AndroidBluetoothMultiplayer.RequestEnableDiscoverability(180);
+			AndroidBluetoothMultiplayer.RequestEnableBluetooth();
 		}
 
 
@@ -679,7 +680,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 		}
 		else 
 		{
-			// A successful join also starts the ping timer, so the 30 second timeout counts from
+			// A successful join also restarts the ping timer, so the 30 second timeout counts from
 			// the moment of joining.
 			_tablePosition = System.Convert.ToInt32 (message ["seat"]);
 			_lastPing = DateTime.UtcNow;

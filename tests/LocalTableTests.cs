@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -59,7 +60,8 @@ public class LocalTableTests {
 	}
 
 	static void HostAndJoin(Play p, Joiner j) {
-		p.Do("wait 1", "tap Local", "tap Host");
+		UnityEngine.Debug.ShowLogs = true;
+		Assert.Single(Regex.Matches(p.Do("wait 1", "tap Local", "tap Host"), "Event - DiscoverabilityEnabled"));
 		Assert.True(p.Until(() => GameObject.Find("LocalServer") != null, 10));
 		j.Do("wait 1", "tap Local", "tap Join", "tap " + Environment.MachineName);
 	}
@@ -86,6 +88,18 @@ public class LocalTableTests {
 			}
 			Assert.True(hostSaw, "the joiner's cards reach the host");
 			Assert.True(joinerSaw, "the host's cards reach the joiner");
+		}
+	}
+
+	[Fact]
+	public void AJoinerWhoseFirstPingComesBeforeTheHostAnswersStaysToBeSeated() {
+		using (Play p = new Play(null, FastBots))
+		using (Joiner j = new Joiner()) {
+			HostAndJoin(p, j);
+			while (j.After("tap Local") == "") Thread.Sleep(100);
+			// the joiner pings 15 s after Local, while this host runs no frame and so has not answered
+			Thread.Sleep(17000);
+			Assert.True(Seen(p, j, "show", s => s.Contains("04JoinMultiGamePlay4")), "the joiner is seated, not sent back to the menu");
 		}
 	}
 
