@@ -16,7 +16,7 @@ public class StringUtils
 	
 	public static string GetString (byte[] bytes, int length)
 	{
-		char[] chars = new char[length];
+		char[] chars = new char[length / sizeof(char)];
 		System.Buffer.BlockCopy (bytes, 0, chars, 0, length);
 		return new string (chars);
 	}

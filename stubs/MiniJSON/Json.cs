@@ -14,7 +14,7 @@ namespace MiniJSON {
 
 		/// <summary>
 		/// Objects come back as Dictionary&lt;string,object&gt;, arrays as List&lt;object&gt;, whole numbers as long.
-		/// Trailing NUL characters (left by StringUtils.GetString) are ignored; malformed text gives null.
+		/// Trailing NUL characters are ignored; malformed text gives null.
 		/// </summary>
 		public static object Deserialize(string json) {
 			if (json == null) return null;
