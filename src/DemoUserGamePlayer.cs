@@ -90,7 +90,7 @@ public class DemoUserGamePlayer : UserGamePlayer {
         {
             Debug.Log("Error " + reason);
             ShowToast("Invalid Move", reason);
-            // Cleared so the player can pick again; a failed attempt never blocks the next one.
+            // Cleared so the player can pick again, unless it is the move still awaiting the answer.
             if (!pending)
             {
                 attemptedMove = null;

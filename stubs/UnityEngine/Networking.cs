@@ -68,7 +68,7 @@ namespace UnityEngine.Networking {
 
 		public static bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error) {
 			IPEndPoint to;
-			if (hostId < 0 || hostId >= hosts.Count || !hosts[hostId].peers.TryGetValue(connectionId, out to)) { error = (byte)NetworkError.WrongConnection; return false; }
+			if (hostId < 0 || hostId >= hosts.Count || !hosts[hostId].peers.TryGetValue(connectionId, out to) || !hosts[hostId].remoteIds.ContainsKey(connectionId)) { error = (byte)NetworkError.WrongConnection; return false; }
 			SendRaw(hosts[hostId], to, Data, hosts[hostId].remoteIds[connectionId], buffer, size);
 			error = (byte)NetworkError.Ok;
 			return true;
