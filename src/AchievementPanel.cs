@@ -45,8 +45,8 @@ public class AchievementPanel : AlrilioScrollViewListener {
 				ar.gameObject.SetActive(false);
 			}
 		}
-		// Each row is 1.5 units tall, so 20 achievements give a collider 30 + 3 units long.
-		float length =  achievements.Length * 1.5f;
+		// Each row is 1.5 units tall, so 20 rows give a collider 30 + 3 units long.
+		float length =  _achievementRows.Length * 1.5f;
 		BoxCollider2D collider = (BoxCollider2D) _scrollPanel.GetComponent<Collider2D>();
 		collider.size = new Vector2(20, length + 3);
 		collider.offset = new Vector2(5.5f, -(length/2) + 3);
@@ -95,8 +95,8 @@ public class AchievementPanel : AlrilioScrollViewListener {
 			}
 			currentTop++;
 		} else if(t.localPosition.y < 2.8 + ((currentTop - 1) * 1.5)) {
-			if(currentTop + _rowsVisible < _achievementRows.Length){
-				_achievementRows[currentTop + _rowsVisible].gameObject.SetActive(false);
+			if(currentTop - 1 + _rowsVisible < _achievementRows.Length){
+				_achievementRows[currentTop - 1 + _rowsVisible].gameObject.SetActive(false);
 			}
 			if(currentTop > 0){
 				_achievementRows[currentTop - 1].gameObject.SetActive(true);

@@ -76,6 +76,8 @@ public class TopBarTests {
 			p.Do("tap MyAchievements", "wait 0.4");
 			Assert.Null(Play.Find("StatsPanel"));
 			Assert.Equal("The Three", Text("16AchievementRow(Clone)/Name"));
+			p.Do("drag AchievementScroll 0 5.5", "drag AchievementScroll 0 -1.5");
+			Assert.Null(Play.Find("24AchievementRow(Clone)"));
 			p.Do("tap MenuButton", "wait 0.4");
 			Assert.False(top.IsMenuShowing() || Play.Find("AchievementPanel"));
 		}
