@@ -8,8 +8,10 @@ public class TestWebcam : MonoBehaviour
 	{
 		WebCamDevice[] devices = WebCamTexture.devices;
 
-		// Falls back to the first device when none is front-facing; with no camera attached this
-		// index throws.
+		// Falls back to the first device when none is front-facing; with no camera attached there
+		// is nothing to show.
+		if (devices.Length == 0)
+			return;
 		var camName = devices[0].name;
 
 		for( var i = 0; i < devices.Length; i++ )

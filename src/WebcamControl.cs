@@ -13,8 +13,11 @@ public class WebcamControl : MonoBehaviour {
 
 	void Start () {
 		WebCamDevice[] devices = WebCamTexture.devices;
-		// Starts with the first device and switches to the last front-facing one found; throws if
-		// there is no camera.
+		// Starts with the first device and switches to the last front-facing one found; with no
+		// camera there is nothing to show.
+		if(devices.Length == 0){
+			return;
+		}
 		deviceName = devices[0].name;
 
 		for(int i = 0; i < devices.Length; i++){
@@ -55,7 +58,9 @@ public class WebcamControl : MonoBehaviour {
 	
 	void OnDisable(){
 		// Pausing instead of stopping lets OnEnable resume the same camera.
-		wct.Pause();
+		if(wct){
+			wct.Pause();
+		}
 	}
 
 	public void takePicture(){
@@ -70,8 +75,14 @@ public class WebcamControl : MonoBehaviour {
 		tx2d.Apply();
 		// Front-camera frames are mirrored, so they are flipped before any rotation.
 		tx2d = FlipHorizontally(tx2d);
+		// The flip reverses the turn: the preview turns anticlockwise by the angle, so the flipped
+		// photo turns clockwise by it.
 		if(wct.videoRotationAngle == 180){
 			tx2d = RotateBy180(tx2d);
+		} else if(wct.videoRotationAngle == 90){
+			tx2d = PortraitToLandscapeRight(tx2d);
+		} else if(wct.videoRotationAngle == 270){
+			tx2d = PortraitToLandscapeLeft(tx2d);
 		}
 		// The photo is scaled in place to 240x240.
 		TextureScale.Bilinear(tx2d, 240,240);
@@ -99,6 +110,7 @@ public class WebcamControl : MonoBehaviour {
 		Texture2D t2 = new Texture2D(origText.height, origText.width);
 		t2.SetPixels(colors2);
 		t2.Apply();
+		Destroy(origText);
 		return t2;
 	}
 
@@ -119,6 +131,7 @@ public class WebcamControl : MonoBehaviour {
 		Texture2D t2 = new Texture2D(origText.width, origText.height);
 		t2.SetPixels(colors2);
 		t2.Apply();
+		Destroy(origText);
 		return t2;
 	}
 
@@ -140,6 +153,7 @@ public class WebcamControl : MonoBehaviour {
 		Texture2D t2 = new Texture2D(origText.height, origText.width);
 		t2.SetPixels(colors2);
 		t2.Apply();
+		Destroy(origText);
 		return t2;
 	}
 
@@ -160,6 +174,7 @@ public class WebcamControl : MonoBehaviour {
 		Texture2D t2 = new Texture2D(origText.height, origText.width);
 		t2.SetPixels(colors2);
 		t2.Apply();
+		Destroy(origText);
 		return t2;
 	}
 }

@@ -93,7 +93,8 @@ namespace UnityEngine {
 			if (!o) return;
 			GameObject go = o as GameObject;
 			if (go == null) {
-				Component c = (Component)o;
+				Component c = o as Component;
+				if (c == null) { o.destroyed = true; return; } // an asset, such as a texture
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.awake) {
 					if (mb.enabled && mb.go.activeInHierarchy) Call(mb, "OnDisable");
