@@ -127,7 +127,7 @@ public class ActivationPanelScript : MonoBehaviour
 				string errorMessage = (string)data [ACTIVATION_ERRORMESSAGE_KEY];
 				Debug.Log ("errorcode = " + errorCode);
 				Debug.Log ("errormessage = " + errorMessage);
-				_alertPanel.addAlert("Alert.RegistrationError", errorMessage, "Alert.OK");
+				_alertPanel.addAlert("Alert.ActivationError", errorMessage, "Alert.OK");
 			}
 		}
 	}

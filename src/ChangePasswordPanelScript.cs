@@ -228,6 +228,12 @@ public class ChangePasswordPanelScript : MonoBehaviour
 			string result = w.text;
 			IDictionary dict = Json.Deserialize(result) as IDictionary;
 
+			if (dict == null || !dict.Contains(PASSWORD_RESULT_KEY))
+			{
+				_alertPanel.addAlert("Alert.ChangePasswordError", string.Empty, new string[] {"Alert.OK"});
+				yield break;
+			}
+
 			int res = Convert.ToInt32((long)dict[PASSWORD_RESULT_KEY]);
 
 			if (res == 1){

@@ -47,7 +47,7 @@ public class ResetPanelScript : MonoBehaviour
 	{
 		SpriteRenderer rend = (SpriteRenderer)_passwordField.GetComponent ("Renderer");
 		Bounds bounds = rend.bounds;
-		passwordPos = Camera.main.WorldToScreenPoint (new Vector3 (bounds.min.x, bounds.max.y));
+		passwordPos = Camera.main.WorldToScreenPoint (new Vector3 (bounds.min.x + _textPadding, bounds.max.y));
 		Vector3 passwordMaxPos = Camera.main.WorldToScreenPoint (new Vector3 (bounds.max.x, bounds.min.y)); 
 		passwordSize = new Vector2 (passwordMaxPos.x - passwordPos.x, passwordPos.y - passwordMaxPos.y);
 	}
@@ -65,7 +65,7 @@ public class ResetPanelScript : MonoBehaviour
 
 	void OnGUI ()
 	{
-		if (!Big2PhotonClient.Instance()._anonymous) {
+		if (!Big2PhotonClient.Instance()._anonymous && !Big2PhotonClient.Instance()._facebook) {
 			if (!_alertPanel.isAlertShowing ()) {
 				GUI.skin.settings.cursorColor = Color.black;
 				GUI.SetNextControlName ("password");
