@@ -13,6 +13,7 @@ public class CoinFactory : MonoBehaviour
 	public TopBarScript _topBar;
 	
 	public int coinToCreate;
+	private bool _creatingCoins;
 	
     public float _XOffsetRight, _XOffsetLeft;
     public float _YOffsetUp, _YOffsetDown;
@@ -55,6 +56,7 @@ public class CoinFactory : MonoBehaviour
 			coinToCreate--;
 			yield return new WaitForSeconds(_CoinGenSpeed);
 		}
+		_creatingCoins = false;
 	}
 	
 	public void FinishGeneratingCoin()
@@ -80,10 +82,11 @@ public class CoinFactory : MonoBehaviour
 	public void CreateCoin(int howmany)
 	{	
 		coinToCreate += howmany;
-		// Starts the coroutine only when the queue was empty, so one loop runs at a time: 0+5
-		// starts it, 5+3 only extends it.
-		if (coinToCreate == howmany)
+		// Starts the coroutine only when no loop is running, so one loop runs at a time: 0+5
+		// starts it, 5+3 only extends it, and so does a call during the loop's last wait.
+		if (!_creatingCoins)
 		{	
+			_creatingCoins = true;
 			StartCoroutine(CreateCoins());
 		}
 	}

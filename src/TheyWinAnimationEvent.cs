@@ -63,6 +63,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
 
 	public bool _HasCoins;
 	private bool _coinsCreated;
+	private bool _closeAfterCoins;
 
     public float Timer = 3f;
     private bool finished = true;
@@ -484,6 +485,10 @@ public class TheyWinAnimationEvent : MonoBehaviour {
             StartCoroutine(ScoreCardDelay(0.0f));
             StartCoroutine(CloseTheyWin(1.5f));
         }
+        else
+        {
+            _closeAfterCoins = true;
+        }
 	}
 
 	/// <summary>
@@ -525,7 +530,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
 
 	/// <summary>
 	/// A coin queue of fewer than 2 counts as done. With a points power-up, the score card and
-	/// close are scheduled here; without one, only the polling stops.
+	/// close are scheduled here; without one, only if the animation ended while the coins ran.
 	/// </summary>
 	public void CoinScoreUpdate()
 	{
@@ -533,6 +538,12 @@ public class TheyWinAnimationEvent : MonoBehaviour {
 		{
 			_coinsCreated = false;
             _UpdateTextMesh = false;
+            if (_closeAfterCoins)
+            {
+                _closeAfterCoins = false;
+                StartCoroutine(ScoreCardDelay(0.0f));
+                StartCoroutine(CloseTheyWin(1.5f));
+            }
 		}
 
         if (CoinFactory.Instance().coinToCreate < 2 && _HasPowerUp)
@@ -541,6 +552,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
             StartCoroutine(CloseTheyWin(3f));
             _HasCoins = false;
             _HasPowerUp = false;
+            _closeAfterCoins = false;
             _UpdateTextMesh = false;
         }
 	}

@@ -96,9 +96,16 @@ public class OnlineTests {
 				{ Big2PhotonParameterKey.scoreMultiplier, new[] { 2f, 2f, 2f, 2f } }, { Big2PhotonParameterKey.scoreInsurances, new[] { 0.5f, 0.5f, 0.5f, 0.5f } }, { Big2PhotonParameterKey.pointMultiplier, 1 } } });
 			Assert.Equal(row[0] - 5, Table.scoreList.Last()[0]);
 			Assert.Equal(row[0] - 5, Big2PhotonClient.Instance()._score);
+			// a win of 30 points and no power-up: the show closes once its coins have flown, though they outlast its clip
+			Assert.True(p.Until(() => GameObject.Find("TheyWin") == null, 15));
+			p.Do("wait 4"); // the last show's clip has run out
+			Big2PhotonClient.Instance().OnEvent(new EventData { Code = Big2PhotonEventCode.TableScoreing, Parameters = new Dictionary<byte, object> {
+				{ Big2PhotonParameterKey.score, new[] { 300, -100, -100, -100 } }, { Big2PhotonParameterKey.cards, new[] { 51 } }, { Big2PhotonParameterKey.achievements, new int[0] },
+				{ Big2PhotonParameterKey.scoreMultiplier, new[] { 1f, 1f, 1f, 1f } }, { Big2PhotonParameterKey.scoreInsurances, new[] { 1f, 1f, 1f, 1f } }, { Big2PhotonParameterKey.pointMultiplier, 1 } } });
+			Assert.True(p.Until(() => GameObject.Find("TheyWin") == null, 15));
 			p.Do("tap LeaveTable", "wait 1", "tap BackToMenu", "wait 1", "tap Online", "tap LoginOverlay/Login", "wait 1");
 			Assert.Equal("03OnlineLobby", Scene); // logged in, the overlay's login leads to the lobby
-			Assert.Equal((row[0] - 5).ToString(), Text("1TopBar/Score"));
+			Assert.Equal((row[0] + 295).ToString(), Text("1TopBar/Score"));
 			p.Do("tap LobbyLogout", "wait 1");
 			Assert.Equal("02Menu2_02", Scene);
 			Assert.Equal("0", Text("1TopBar/Score")); // the logout cleared the profile
