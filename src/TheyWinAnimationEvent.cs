@@ -611,7 +611,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
 		AlrilioLog.LogDebug ("TheyWinClosing");
 
 		//Alert User of Acheivement Unlocked
-		if (_achievementIds != null)
+		if (_achievementIds != null && _alertPanel)
 		{
 			for(int index = 0; index < _achievementIds.Length; index++)
 			{

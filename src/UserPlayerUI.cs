@@ -290,7 +290,9 @@ public class UserPlayerUI : PlayerUIInterface {
 
 	public override void ShowAchievement(Achievement achievement, int icontype, int pointMultiplier)
 	{
-		_alertPanel.addAchievement (achievement, icontype, pointMultiplier);
+		if (_alertPanel) {
+			_alertPanel.addAchievement (achievement, icontype, pointMultiplier);
+		}
 	}
 
 	public override void ShowOtherPlayerWin(GamePlayer gamePlayer, int[] cards, int score, int pointLoss, int[] achievementIds, float scoreMultiplier, float scoreInsurance, bool didNotDingDai, GamePlayer didNotDingDaiPlayer) {

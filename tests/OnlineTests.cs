@@ -151,6 +151,30 @@ public class OnlineTests {
 	}
 
 	[Fact]
+	public void AnAchievementAtATableWhoseSceneFoundNoAlertPanelIsSkipped() {
+		using (Play p = Start()) {
+			GameServer.Rng = new System.Random(47);
+			GameObject alert = GameObject.Find("0Alert");
+			p.Do("tap PlayAsGuest", "wait 1");
+			alert.SetActive(false);
+			p.Do("tap QuickPlay");
+			Ready(p);
+			alert.SetActive(true);
+			p.Do("tap 3D", "tap Play");
+			Assert.True(p.Until(() => Me.IsMyTurn() && Table.moveToBeat == null));
+			p.Do("tap JD", "tap JC", "tap JH", "tap Play", "wait 0.5");
+			Assert.Equal(1, Big2PhotonClient.Instance().Points);
+			Assert.Null(GameObject.Find("AchievementItem(Clone)"));
+			// the same for an achievement of a won hand, and the win show still closes
+			Big2PhotonClient.Instance().OnEvent(new EventData { Code = Big2PhotonEventCode.TableScoreing, Parameters = new Dictionary<byte, object> {
+				{ Big2PhotonParameterKey.score, new[] { 10, -10, 0, 0 } }, { Big2PhotonParameterKey.cards, new[] { 51 } }, { Big2PhotonParameterKey.achievements, new[] { 0 } },
+				{ Big2PhotonParameterKey.scoreMultiplier, new[] { 1f, 1f, 1f, 1f } }, { Big2PhotonParameterKey.scoreInsurances, new[] { 1f, 1f, 1f, 1f } }, { Big2PhotonParameterKey.pointMultiplier, 1 } } });
+			Assert.True(p.Until(() => GameObject.Find("TheyWin") == null, 15));
+			Assert.DoesNotContain("Exception", p.Output.ToString());
+		}
+	}
+
+	[Fact]
 	public void APlayerLoggedOutMidHandRejoinsItWithItsPassesAndLeavesForTheLobby() {
 		using (Play p = Start(3)) {
 			p.Do("tap FacebookLogin", "wait 1", "tap QuickPlay");
