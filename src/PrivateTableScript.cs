@@ -63,7 +63,7 @@ public class PrivateTableScript : MonoBehaviour
 		{
 				// && binds tighter than ||, so the field draws when neither alert nor menu is
 				// showing, or whenever there is no alert panel.
-				if (_alertPanel && !_alertPanel.isAlertShowing () && !_topBarScript.IsMenuShowing () || _alertPanel == null) {
+				if (_alertPanel && !_alertPanel.isAlertShowing () && !(_topBarScript && _topBarScript.IsMenuShowing ()) || _alertPanel == null) {
 						GUI.skin.settings.cursorColor = Color.black;
 						GUI.SetNextControlName ("table_name");
 						// IMGUI y runs downward, hence pixelHeight minus the screen y. Input is

@@ -204,7 +204,10 @@ public class OnlineTests {
 			Big2LoadBalancingClient ann = Friend("ann");
 			ann.OpCreateRoom("friends", new RoomOptions { MaxPlayers = 4, IsVisible = false, CustomRoomProperties = new Hashtable { { "private", true } } }, new TypedLobby("Private", LobbyType.Default), null);
 			Pump(ann, ClientState.Joined);
+			GameObject bar = GameObject.Find("1TopBar");
+			bar.SetActive(false); // a lobby without the top bar still draws the table's name field
 			p.Do("tap FacebookLogin", "wait 1", "type table_name friends", "tap JoinPrivate");
+			bar.SetActive(true);
 			Assert.True(p.Until(() => GameObject.Find("Practice") != null));
 			Assert.Equal(new[] { false, false, true, true }, Enumerable.Range(0, 4).Select(i => GameObject.Find("Player" + i + "/Invite") != null));
 			p.Do("tap Player2/Invite");
