@@ -13,10 +13,14 @@ public class PlayerInfoScript : MonoBehaviour {
 	public UserPregameItems _pregameItems;
 
 	/// <summary>
-	/// Position -1 is an empty seat.
+	/// Null or position -1 is an empty seat.
 	/// </summary>
 	public void SetGamePlayer (GamePlayer player) {
-		SetSeat (player.position != -1, player.alias, player.sprite, player.score, player.played);
+		if (player == null) {
+			SetSeat (false, "", null, 0, 0);
+		} else {
+			SetSeat (player.position != -1, player.alias, player.sprite, player.score, player.played);
+		}
 	}
 
 	/// <summary>

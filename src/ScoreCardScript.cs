@@ -106,7 +106,7 @@ public class ScoreCardScript : MonoBehaviour
 
     public void UpdateLocalProfile() {
         Debug.Log("Update local profiles");
-        playerInfos[0].SetGamePlayer(_server.players[0]);
+        getUserPlayerInfo().SetGamePlayer(_server.players[0]);
     }
 
     /// <summary>
@@ -538,10 +538,9 @@ public class ScoreCardScript : MonoBehaviour
         if (_adControl)
         {
             _adControl.HideBanner();
-            // The counter must have reached exactly 0. It is reset only when a multiplayer ad is
-            // actually shown, so in other modes it keeps going below 0 and this check stops
-            // matching.
-            if (_untilNextInterstitial == 0)
+            // The counter may pass 0, as it drops on every countdown start. It is reset only when a
+            // multiplayer ad is actually shown, so in other modes it keeps going below 0.
+            if (_untilNextInterstitial <= 0)
             {                
                //* only show if multiplayer 
                 if(_server.getServerType() == ServerConnector.ServerType.MultiHost 
@@ -626,7 +625,10 @@ public class ScoreCardScript : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             int pos = (_server.players[0].position + i) % 4;              
-            playerInfos[pos].SetScoreAndPlayed(_server.players[i].score, _server.players[i].played);
+            if (_server.players[i] != null)
+            {
+                playerInfos[pos].SetScoreAndPlayed(_server.players[i].score, _server.players[i].played);
+            }
 
         }
     }
