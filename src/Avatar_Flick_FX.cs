@@ -5,7 +5,7 @@ public class Avatar_Flick_FX : MonoBehaviour {
 	public Color _colorOnStart;
 	public Color _colorOnEnd;
 	public float hi = 1;
-	public float lo = 0;
+	public float lo = 1;
 
 	public bool _On;
 	public bool _AllowRandomizing;

@@ -50,6 +50,7 @@ public abstract class TableView : MonoBehaviour
 					}
 					GameObject go = currentRows [currentRows.Count - 1];
 					currentRows.RemoveAt (currentRows.Count - 1);
+					go.SetActive (false);
 					disposedRows.Add (go);
 					currentTop--;
 					CreateRow (currentTop, true);
