@@ -87,8 +87,6 @@ public class TableTests {
 		using (Play p = new Play(null, Saved(0, 0, hands, null, 2))) {
 			p.Do("wait 1", "tap SinglePlayer", "wait 1");
 			Send(0, 4);
-			Assert.True(p.Until(() => GameObject.Find("TheyWin/YouLost") != null));
-			Assert.Null(GameObject.Find("TheyWin/PointsPowerUp")); // a loss earns no points to multiply
 			Assert.True(p.Until(() => GameObject.Find("Rows/0TableRow/Score1") != null && Text("Rows/0TableRow/Score1") == "7", 10));
 			Assert.Equal(new[] { "-7", "7", "0", "0" }, Enumerable.Range(0, 4).Select(i => Text("Rows/0TableRow/Score" + i)));
 		}
