@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using ExitGames.Client.Photon.LoadBalancing;
 using MiniJSON;
 using UnityEngine;
 
@@ -112,7 +113,7 @@ public class LocalServer : MonoBehaviour
 	{
 		Debug.Log("Local Server networkPlayerConnected: " + connectionId);
 		Debug.Log("Someone just connected to this server");
-		int num = -1;
+		int seat = -1;
 		ServerUser serverUser = new ServerUser(connectionId + string.Empty, "Player", false, hostId, connectionId, channelId, DateTime.UtcNow);
 		if (IsTableOpen())
 		{
@@ -123,80 +124,79 @@ public class LocalServer : MonoBehaviour
 			else if (_seatChart[2] == null)
 			{
 				_seatChart[2] = serverUser;
-				num = 2;
+				seat = 2;
 			}
 			else if (_seatChart[1] == null)
 			{
 				_seatChart[1] = serverUser;
-				num = 1;
+				seat = 1;
 			}
 			else if (_seatChart[3] == null)
 			{
 				_seatChart[3] = serverUser;
-				num = 3;
+				seat = 3;
 			}
 			else
 			{
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("responseType", (byte)113);
-				hashtable.Add("result", false);
-				hashtable.Add("reason", "The table is full");
-				SendOperationToServerUser(serverUser, Json.Serialize(hashtable));
+				Hashtable refusal = new Hashtable();
+				refusal.Add("responseType", (byte)Big2Enum.Big2OpCode.JoinTableOperation);
+				refusal.Add("result", false);
+				refusal.Add("reason", "The table is full");
+				SendOperationToServerUser(serverUser, Json.Serialize(refusal));
 				return;
 			}
 		}
 		else
 		{
-			Hashtable hashtable2 = new Hashtable();
-			hashtable2.Add("responseType", (byte)113);
-			hashtable2.Add("result", false);
-			hashtable2.Add("reason", "The table is full");
-			SendOperationToServerUser(serverUser, Json.Serialize(hashtable2));
+			Hashtable refusal = new Hashtable();
+			refusal.Add("responseType", (byte)Big2Enum.Big2OpCode.JoinTableOperation);
+			refusal.Add("result", false);
+			refusal.Add("reason", "The table is full");
+			SendOperationToServerUser(serverUser, Json.Serialize(refusal));
 			return;
 		}
-		Hashtable hashtable3 = new Hashtable();
-		hashtable3.Add("responseType", (byte)113);
-		hashtable3.Add("result", true);
-		hashtable3.Add("seat", num);
-		hashtable3.Add("serverId", string.Empty);
-		bool[] array = new bool[4];
-		string[] array2 = new string[4];
+		Hashtable response = new Hashtable();
+		response.Add("responseType", (byte)Big2Enum.Big2OpCode.JoinTableOperation);
+		response.Add("result", true);
+		response.Add("seat", seat);
+		response.Add("serverId", string.Empty);
+		bool[] connected = new bool[4];
+		string[] names = new string[4];
 		for (int i = 0; i < 4; i++)
 		{
 			if (_seatChart[i] == null)
 			{
-				array[i] = false;
-				array2[i] = string.Empty;
+				connected[i] = false;
+				names[i] = string.Empty;
 				continue;
 			}
-			array[i] = true;
-			array2[i] = _seatChart[i].displayName;
+			connected[i] = true;
+			names[i] = _seatChart[i].displayName;
 		}
-		hashtable3.Add("connected", array);
-		hashtable3.Add("names", array2);
-		SendOperationToServerUser(serverUser, Json.Serialize(hashtable3));
-		Hashtable hashtable4 = new Hashtable();
-		hashtable4.Add("eventType", (byte)255);
-		hashtable4.Add("seat", num);
-		hashtable4.Add("peerId", serverUser.displayName);
-		hashtable4.Add("isBot", false);
-		hashtable4.Add("serverId", string.Empty);
-		string message = Json.Serialize(hashtable4);
-		SendEventToAllServerUser(message);
+		response.Add("connected", connected);
+		response.Add("names", names);
+		SendOperationToServerUser(serverUser, Json.Serialize(response));
+		Hashtable joinEvent = new Hashtable();
+		joinEvent.Add("eventType", EventCode.Join);
+		joinEvent.Add("seat", seat);
+		joinEvent.Add("peerId", serverUser.displayName);
+		joinEvent.Add("isBot", false);
+		joinEvent.Add("serverId", string.Empty);
+		SendEventToAllServerUser(Json.Serialize(joinEvent));
 	}
 
 	public void networkPlayerDisconnected(int connectionId)
 	{
 		Debug.Log("Local Server  peerDidChangeStateToNotConnectedEvent: " + connectionId);
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("eventType", (byte)254);
+		Hashtable leaveEvent = new Hashtable();
+		leaveEvent.Add("eventType", EventCode.Leave);
 		for (int i = 0; i < 4; i++)
 		{
 			if (_seatChart[i] != null && _seatChart[i].connectionId == connectionId)
 			{
 				_seatChart[i] = null;
-				hashtable.Add("seat", i);
-				SendEventToAllServerUser(Json.Serialize(hashtable));
+				leaveEvent.Add("seat", i);
+				SendEventToAllServerUser(Json.Serialize(leaveEvent));
 				break;
 			}
 		}
@@ -212,35 +212,33 @@ public class LocalServer : MonoBehaviour
 		{
 			if (_seatChart[i] == null)
 			{
-				string text = "Bot" + i;
-				ServerUser serverUser = new ServerUser(text, text, true, 0, 0, 0, DateTime.UtcNow);
+				string botName = "Bot" + i;
+				ServerUser serverUser = new ServerUser(botName, botName, true, 0, 0, 0, DateTime.UtcNow);
 				_seatChart[i] = serverUser;
-				int num = i;
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("eventType", (byte)255);
-				hashtable.Add("seat", num);
-				hashtable.Add("peerId", text);
-				hashtable.Add("isBot", true);
-				hashtable.Add("serverId", LocalMultiPlayer.getLocalPeerId());
-				string message = Json.Serialize(hashtable);
-				SendEventToAllServerUser(message);
+				Hashtable joinEvent = new Hashtable();
+				joinEvent.Add("eventType", EventCode.Join);
+				joinEvent.Add("seat", i);
+				joinEvent.Add("peerId", botName);
+				joinEvent.Add("isBot", true);
+				joinEvent.Add("serverId", LocalMultiPlayer.getLocalPeerId());
+				SendEventToAllServerUser(Json.Serialize(joinEvent));
 			}
 		}
 	}
 
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("11MultiClient");
-		if ((bool)gameObject)
+		GameObject multiClient = GameObject.Find("11MultiClient");
+		if (multiClient)
 		{
-			_multiPeer = gameObject.GetComponent<MultiPeerClientInterface>();
+			_multiPeer = multiClient.GetComponent<MultiPeerClientInterface>();
 			_multiPeer._localServer = this;
 			_isSinglePlayer = false;
 		}
 		else
 		{
-			GameObject gameObject2 = GameObject.Find("13LocalMultiClient");
-			_multiPeer = gameObject2.GetComponent<LocalMultiPeerClient>();
+			GameObject localMultiClient = GameObject.Find("13LocalMultiClient");
+			_multiPeer = localMultiClient.GetComponent<LocalMultiPeerClient>();
 			_multiPeer._localServer = this;
 			_isSinglePlayer = true;
 		}
@@ -254,18 +252,18 @@ public class LocalServer : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("11MultiClient");
-		if ((bool)gameObject)
+		GameObject multiClient = GameObject.Find("11MultiClient");
+		if (multiClient)
 		{
-			_multiPeer = gameObject.GetComponent<MultiPeerClientInterface>();
+			_multiPeer = multiClient.GetComponent<MultiPeerClientInterface>();
 		}
 	}
 
 	public void BroadcastPing()
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("eventType", (byte)199);
-		SendEventToAllServerUser(Json.Serialize(hashtable));
+		Hashtable pingEvent = new Hashtable();
+		pingEvent.Add("eventType", (byte)Big2Enum.Big2ServerEventCodes.PingEvent);
+		SendEventToAllServerUser(Json.Serialize(pingEvent));
 	}
 
 	public void CheckClientDisconnect()
@@ -300,8 +298,7 @@ public class LocalServer : MonoBehaviour
 
 	public void SendEventToAllServerUser(string message)
 	{
-		ServerUser[] seatChart = _seatChart;
-		foreach (ServerUser serverUser in seatChart)
+		foreach (ServerUser serverUser in _seatChart)
 		{
 			if (serverUser != null && !serverUser.isBot && !serverUser.peerId.Equals(LocalMultiPlayer.getLocalPeerId()))
 			{
@@ -341,48 +338,48 @@ public class LocalServer : MonoBehaviour
 
 	public int PlayerCount()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < 4; i++)
 		{
 			if (_seatChart[i] != null)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private void ProcessMoveEvent(int position, int[] cards)
 	{
-		bool flag = true;
-		string empty = string.Empty;
+		bool validMove = true;
+		string reason = string.Empty;
 		if (_next != position)
 		{
 			Debug.Log("NOT HIS TURN next " + _next + " pos = " + position);
-			empty = "Not his turn next " + _next + " pos = " + position;
-			flag = false;
+			reason = "Not his turn next " + _next + " pos = " + position;
+			validMove = false;
 		}
 		if (_lastWinner == -1 && _firstMove)
 		{
-			bool flag2 = false;
+			bool hasThreeOfDiamonds = false;
 			for (int i = 0; i < cards.Length; i++)
 			{
 				if (cards[i] == 0)
 				{
-					flag2 = true;
+					hasThreeOfDiamonds = true;
 					break;
 				}
 			}
-			if (!flag2)
+			if (!hasThreeOfDiamonds)
 			{
-				empty = "No 3 of D";
-				flag = false;
+				reason = "No 3 of D";
+				validMove = false;
 			}
 		}
 		if (Big2Rules.canPlay(cards, _moveToBeat) != Big2Rules.Big2ErrorCode.NoError)
 		{
-			flag = false;
-			empty = "Big 2 Rules violation " + HelperScript.ArrayToString(cards) + " moveTobeat = " + HelperScript.ArrayToString(_moveToBeat);
+			validMove = false;
+			reason = "Big 2 Rules violation " + HelperScript.ArrayToString(cards) + " moveTobeat = " + HelperScript.ArrayToString(_moveToBeat);
 			for (int j = 0; j < cards.Length; j++)
 			{
 				Debug.Log("Big 2 Rules violation " + cards[j]);
@@ -395,17 +392,16 @@ public class LocalServer : MonoBehaviour
 				}
 			}
 		}
-		int[] array = cards;
-		foreach (int item in array)
+		foreach (int card in cards)
 		{
-			if (!_currentHands[position].Contains(item))
+			if (!_currentHands[position].Contains(card))
 			{
-				flag = false;
-				empty = "The currenthand does not have this card!!! " + item;
+				validMove = false;
+				reason = "The currenthand does not have this card!!! " + card;
 			}
 		}
-		int num = _currentHands[position].Count - cards.Length;
-		if (flag && num != 0)
+		int remaining = _currentHands[position].Count - cards.Length;
+		if (validMove && remaining != 0)
 		{
 			_didNotDingDai = false;
 			if (_currentHands[(position + 1) % 4].Count == 1)
@@ -424,8 +420,8 @@ public class LocalServer : MonoBehaviour
 				{
 					if (_moveToBeat == null || _moveToBeat.Length == 0)
 					{
-						flag = false;
-						empty = "You must play something";
+						validMove = false;
+						reason = "You must play something";
 					}
 					else if (_moveToBeat.Length == 1 && HelperScript.GetBigCard(_currentHands[position]) > _moveToBeat[0])
 					{
@@ -434,22 +430,22 @@ public class LocalServer : MonoBehaviour
 				}
 			}
 		}
-		if (!flag)
+		if (!validMove)
 		{
 			if (!_gameOver)
 			{
 				ServerUser su = _seatChart[position];
-				Hashtable hashtable = new Hashtable();
-				hashtable.Add("responseType", (byte)107);
-				hashtable.Add("result", false);
-				hashtable.Add("seat", position);
-				hashtable.Add("reason", empty);
-				SendOperationToServerUser(su, Json.Serialize(hashtable));
+				Hashtable response = new Hashtable();
+				response.Add("responseType", (byte)Big2Enum.Big2OpCode.SendMoveOp);
+				response.Add("result", false);
+				response.Add("seat", position);
+				response.Add("reason", reason);
+				SendOperationToServerUser(su, Json.Serialize(response));
 			}
 		}
 		else
 		{
-			ProcessAcceptedMove(cards, position, num);
+			ProcessAcceptedMove(cards, position, remaining);
 		}
 	}
 
@@ -474,12 +470,12 @@ public class LocalServer : MonoBehaviour
 				_consecutivePass = 0;
 				_moveToBeat = cards;
 			}
-			List<int> list = new List<int>(cards);
+			List<int> playedCards = new List<int>(cards);
 			for (int i = 0; i < cards.Length; i++)
 			{
 				_currentHands[position].Remove(cards[i]);
 			}
-			tableCards[position] = list;
+			tableCards[position] = playedCards;
 			if (remaining > 0)
 			{
 				PublishMoveEvent(position, cards, remaining, false);
@@ -508,33 +504,33 @@ public class LocalServer : MonoBehaviour
 				_lastWinner = position;
 				_gameOver = true;
 				_midGame = false;
-				int[] array = new int[4];
-				int num = 0;
+				int[] scores = new int[4];
+				int winnings = 0;
 				for (int j = 0; j < 4; j++)
 				{
-					array[j] = Big2Rules.scoreForCardsLeft(_currentHands[j].Count);
-					num += array[j];
-					array[j] = -1 * array[j];
+					scores[j] = Big2Rules.scoreForCardsLeft(_currentHands[j].Count);
+					winnings += scores[j];
+					scores[j] = -1 * scores[j];
 				}
-				array[position] = num;
+				scores[position] = winnings;
 				if (_didNotDingDai)
 				{
-					array[(position - 1 + 4) % 4] = -num;
-					array[(position - 2 + 4) % 4] = 0;
-					array[(position - 3 + 4) % 4] = 0;
+					scores[(position - 1 + 4) % 4] = -winnings;
+					scores[(position - 2 + 4) % 4] = 0;
+					scores[(position - 3 + 4) % 4] = 0;
 				}
-				int[] array2 = new int[4];
+				int[] previousTotals = new int[4];
 				if (_scoreList.Count > 0)
 				{
-					array2 = _scoreList[_scoreList.Count - 1];
+					previousTotals = _scoreList[_scoreList.Count - 1];
 				}
-				int[] array3 = new int[4];
+				int[] totals = new int[4];
 				for (int k = 0; k < 4; k++)
 				{
-					array3[k] = array2[k] + array[k];
+					totals[k] = previousTotals[k] + scores[k];
 				}
-				_scoreList.Add(array3);
-				PublishScoreEvent(position, array, cards, _didNotDingDai);
+				_scoreList.Add(totals);
+				PublishScoreEvent(position, scores, cards, _didNotDingDai);
 				_firstMove = true;
 			}
 		}
@@ -554,27 +550,27 @@ public class LocalServer : MonoBehaviour
 			}
 			return new int[1] { _currentHands[_next][0] };
 		}
-		int num = (_next + 1) % 4;
+		int followingSeat = (_next + 1) % 4;
 		if (Big2Rules.canPlay(_currentHands[_next].ToArray(), _moveToBeat) == Big2Rules.Big2ErrorCode.NoError)
 		{
 			return _currentHands[_next].ToArray();
 		}
-		if (_currentHands[num].Count == 1)
+		if (_currentHands[followingSeat].Count == 1)
 		{
 			if (_moveToBeat != null && _moveToBeat.Length > 1)
 			{
 				return new int[0];
 			}
-			int[] array = new int[1] { _currentHands[_next][_currentHands[_next].Count - 1] };
+			int[] highestSingle = new int[1] { _currentHands[_next][_currentHands[_next].Count - 1] };
 			if (_moveToBeat != null && _moveToBeat.Length == 1)
 			{
-				if (array[0] > _moveToBeat[0])
+				if (highestSingle[0] > _moveToBeat[0])
 				{
-					return array;
+					return highestSingle;
 				}
 				return new int[0];
 			}
-			return array;
+			return highestSingle;
 		}
 		if (_moveToBeat == null || _moveToBeat.Length == 0)
 		{
@@ -585,26 +581,26 @@ public class LocalServer : MonoBehaviour
 
 	protected virtual void SendTableInfo(ServerUser su)
 	{
-		Hashtable hashtable = new Hashtable();
-		bool[] array = new bool[4];
-		string[] array2 = new string[4];
+		Hashtable tableInfo = new Hashtable();
+		bool[] connected = new bool[4];
+		string[] names = new string[4];
 		for (int i = 0; i < 4; i++)
 		{
 			if (_seatChart[i] != null)
 			{
-				array2[i] = _seatChart[i].displayName;
-				array[i] = true;
+				names[i] = _seatChart[i].displayName;
+				connected[i] = true;
 			}
 			else
 			{
-				array2[i] = string.Empty;
-				array[i] = false;
+				names[i] = string.Empty;
+				connected[i] = false;
 			}
 		}
-		hashtable.Add("eventType", (byte)229);
-		hashtable.Add("names", array2);
-		hashtable.Add("connected", array);
-		SendEventToServerUser(su, Json.Serialize(hashtable));
+		tableInfo.Add("eventType", (byte)229);
+		tableInfo.Add("names", names);
+		tableInfo.Add("connected", connected);
+		SendEventToServerUser(su, Json.Serialize(tableInfo));
 	}
 
 	public void GotOperationFromClient(string messageString)
@@ -619,59 +615,58 @@ public class LocalServer : MonoBehaviour
 	public void GotMessageFromClient(string messageString)
 	{
 		AlrilioLog.LogDebug("We got message from client " + messageString);
-		IDictionary dictionary = (IDictionary)Json.Deserialize(messageString);
-		byte b = Convert.ToByte(dictionary["eventType"]);
-		switch (b)
+		IDictionary message = (IDictionary)Json.Deserialize(messageString);
+		switch (Convert.ToByte(message["eventType"]))
 		{
-		case 199:
+		case (byte)Big2Enum.Big2ServerEventCodes.PingEvent:
 		{
-			int num5;
-			if (dictionary["seat"].GetType() == typeof(string))
+			int seat;
+			if (message["seat"].GetType() == typeof(string))
 			{
-				num5 = int.Parse((string)dictionary["seat"]);
+				seat = int.Parse((string)message["seat"]);
 			}
 			else
 			{
-				num5 = Convert.ToInt32(dictionary["seat"]);
+				seat = Convert.ToInt32(message["seat"]);
 			}
-			Debug.Log("Local server got ping event " + num5);
-			if (!IsValidSeat(num5) || _seatChart[num5] == null)
+			Debug.Log("Local server got ping event " + seat);
+			if (!IsValidSeat(seat) || _seatChart[seat] == null)
 			{
 				break;
 			}
-			_seatChart[num5].lastReceived = DateTime.UtcNow;
+			_seatChart[seat].lastReceived = DateTime.UtcNow;
 			break;
 		}
-		case 106:
+		case (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent:
 		{
-			int num;
-			if (dictionary["seat"].GetType() == typeof(string))
+			int seat;
+			if (message["seat"].GetType() == typeof(string))
 			{
-				num = int.Parse((string)dictionary["seat"]);
+				seat = int.Parse((string)message["seat"]);
 			}
 			else
 			{
-				num = Convert.ToInt32(dictionary["seat"]);
+				seat = Convert.ToInt32(message["seat"]);
 			}
-			if (!IsValidSeat(num))
+			if (!IsValidSeat(seat))
 			{
 				break;
 			}
-			_readyChart[num] = true;
-			Hashtable hashtable = new Hashtable();
-			hashtable.Add("eventType", (byte)106);
-			hashtable.Add("seat", num);
-			SendEventToAllServerUser(Json.Serialize(hashtable));
-			bool flag = true;
+			_readyChart[seat] = true;
+			Hashtable readyEvent = new Hashtable();
+			readyEvent.Add("eventType", (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent);
+			readyEvent.Add("seat", seat);
+			SendEventToAllServerUser(Json.Serialize(readyEvent));
+			bool allReady = true;
 			for (int i = 0; i < 4; i++)
 			{
 				if (_seatChart[i] == null || (!_readyChart[i] && !_seatChart[i].isBot))
 				{
-					flag = false;
+					allReady = false;
 					break;
 				}
 			}
-			if (!flag)
+			if (!allReady)
 			{
 				break;
 			}
@@ -703,59 +698,59 @@ public class LocalServer : MonoBehaviour
 				{
 					_next = _lastWinner;
 				}
-				int[] array = new int[13];
+				int[] hand = new int[13];
 				for (int m = 0; m < 13; m++)
 				{
-					array[m] = hands[k, m];
+					hand[m] = hands[k, m];
 				}
-				_currentHands[k].AddRange(array);
+				_currentHands[k].AddRange(hand);
 				_currentHands[k].Sort();
 				ServerUser serverUser = _seatChart[k];
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("eventType", (byte)108);
-				hashtable2.Add("position", k);
-				hashtable2.Add("hand", array);
+				Hashtable handEvent = new Hashtable();
+				handEvent.Add("eventType", (byte)Big2Enum.Big2CustomEventCodes.HandEvent);
+				handEvent.Add("position", k);
+				handEvent.Add("hand", hand);
 				if (serverUser.isBot)
 				{
-					botPlayers[k].DealtHand(array);
+					botPlayers[k].DealtHand(hand);
 				}
 				else
 				{
-					SendEventToServerUser(serverUser, Json.Serialize(hashtable2));
+					SendEventToServerUser(serverUser, Json.Serialize(handEvent));
 				}
 			}
 			if (_next != 0)
 			{
-				ServerUser serverUser2 = _seatChart[_next];
-				if (serverUser2.isBot)
+				ServerUser nextUser = _seatChart[_next];
+				if (nextUser.isBot)
 				{
 					botPlayers[_next].StartSendingMove(_defaultFirstMoveTime);
 				}
 			}
 			break;
 		}
-		case 107:
+		case (byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent:
 		{
-			int num2;
-			if (dictionary["seat"].GetType() == typeof(string))
+			int seat;
+			if (message["seat"].GetType() == typeof(string))
 			{
-				num2 = int.Parse((string)dictionary["seat"]);
+				seat = int.Parse((string)message["seat"]);
 			}
 			else
 			{
-				num2 = Convert.ToInt32(dictionary["seat"]);
+				seat = Convert.ToInt32(message["seat"]);
 			}
-			if (!IsValidSeat(num2))
+			if (!IsValidSeat(seat))
 			{
 				break;
 			}
-			List<object> list = (List<object>)dictionary["cards"];
-			int[] array2 = new int[list.Count];
-			for (int n = 0; n < list.Count; n++)
+			List<object> cardList = (List<object>)message["cards"];
+			int[] cards = new int[cardList.Count];
+			for (int n = 0; n < cardList.Count; n++)
 			{
-				array2[n] = Convert.ToInt32((long)list[n]);
+				cards[n] = Convert.ToInt32((long)cardList[n]);
 			}
-			ProcessMoveEvent(num2, array2);
+			ProcessMoveEvent(seat, cards);
 			break;
 		}
 		}
@@ -763,13 +758,13 @@ public class LocalServer : MonoBehaviour
 
 	protected virtual void PublishMoveEvent(int position, int[] cards, int remaining, bool forced)
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("eventType", (byte)107);
-		hashtable.Add("seat", position);
-		hashtable.Add("cards", cards);
-		hashtable.Add("remaining", remaining);
-		hashtable.Add("forced", forced);
-		SendEventToAllServerUser(Json.Serialize(hashtable));
+		Hashtable moveEvent = new Hashtable();
+		moveEvent.Add("eventType", (byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent);
+		moveEvent.Add("seat", position);
+		moveEvent.Add("cards", cards);
+		moveEvent.Add("remaining", remaining);
+		moveEvent.Add("forced", forced);
+		SendEventToAllServerUser(Json.Serialize(moveEvent));
 		for (int i = 0; i < 4; i++)
 		{
 			ServerUser serverUser = _seatChart[i];
@@ -782,36 +777,36 @@ public class LocalServer : MonoBehaviour
 
 	protected virtual void PublishScoreEvent(int position, int[] scores, int[] cards, bool didNotDingDai)
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("eventType", (byte)109);
-		hashtable.Add("position", position);
-		hashtable.Add("scores", scores);
-		hashtable.Add("cards", cards);
-		hashtable.Add("didNotDingDai", didNotDingDai);
-		SendEventToAllServerUser(Json.Serialize(hashtable));
-		float[] array = new float[4];
-		float[] array2 = new float[4];
+		Hashtable scoreEvent = new Hashtable();
+		scoreEvent.Add("eventType", (byte)Big2Enum.Big2CustomEventCodes.ScoreEvent);
+		scoreEvent.Add("position", position);
+		scoreEvent.Add("scores", scores);
+		scoreEvent.Add("cards", cards);
+		scoreEvent.Add("didNotDingDai", didNotDingDai);
+		SendEventToAllServerUser(Json.Serialize(scoreEvent));
+		float[] scoreMultiplier = new float[4];
+		float[] scoreInsurance = new float[4];
 		for (int i = 0; i < 4; i++)
 		{
-			array[i] = 1f;
-			array2[i] = 1f;
+			scoreMultiplier[i] = 1f;
+			scoreInsurance[i] = 1f;
 		}
 		for (int j = 0; j < 4; j++)
 		{
 			ServerUser serverUser = _seatChart[j];
 			if (serverUser.isBot)
 			{
-				botPlayers[j].SendScore(scores, cards, new int[0], array, array2, 1, false);
+				botPlayers[j].SendScore(scores, cards, new int[0], scoreMultiplier, scoreInsurance, 1, false);
 			}
 		}
 	}
 
 	protected virtual void PublishNextGameEvent(int position)
 	{
-		Hashtable hashtable = new Hashtable();
-		hashtable.Add("eventType", (byte)106);
-		hashtable.Add("seat", position);
-		SendEventToAllServerUser(Json.Serialize(hashtable));
+		Hashtable nextGameEvent = new Hashtable();
+		nextGameEvent.Add("eventType", (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent);
+		nextGameEvent.Add("seat", position);
+		SendEventToAllServerUser(Json.Serialize(nextGameEvent));
 	}
 
 	public void SaveGameState()
@@ -869,22 +864,22 @@ public class LocalServer : MonoBehaviour
 				}
 				_consecutivePass++;
 			}
-			int[] array = new int[4];
+			int[] cardsLeft = new int[4];
 			for (int k = 0; k < 4; k++)
 			{
-				array[k] = gameState.hands[k].Count;
+				cardsLeft[k] = gameState.hands[k].Count;
 			}
-			int[] array2 = new int[gameState.hands[0].Count + gameState.hands[1].Count + gameState.hands[2].Count + gameState.hands[3].Count];
-			int num = 0;
+			int[] allCardsLeft = new int[gameState.hands[0].Count + gameState.hands[1].Count + gameState.hands[2].Count + gameState.hands[3].Count];
+			int index = 0;
 			for (int l = 0; l < 4; l++)
 			{
 				for (int m = 0; m < gameState.hands[l].Count; m++)
 				{
-					array2[num] = gameState.hands[l][m];
-					num++;
+					allCardsLeft[index] = gameState.hands[l][m];
+					index++;
 				}
 			}
-			_firstMove = ((array2.Length == 52) ? true : false);
+			_firstMove = allCardsLeft.Length == 52;
 			_scoreList.Add(gameState.scores);
 		}
 		else
@@ -904,31 +899,31 @@ public class LocalServer : MonoBehaviour
 
 	private GameState DeserializeGameState()
 	{
-		string @string = PlayerPrefs.GetString("GameState");
-		if (!string.IsNullOrEmpty(@string))
+		string savedState = PlayerPrefs.GetString("GameState");
+		if (!string.IsNullOrEmpty(savedState))
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
 			binaryFormatter.Binder = new GameStateBinder();
-			return (GameState)binaryFormatter.Deserialize(new MemoryStream(Convert.FromBase64String(@string)));
+			return (GameState)binaryFormatter.Deserialize(new MemoryStream(Convert.FromBase64String(savedState)));
 		}
 		return null;
 	}
 
 	public void savedGameLoaded(GameState gs)
 	{
-		int[] array = new int[4];
+		int[] cardsLeft = new int[4];
 		for (int i = 0; i < 4; i++)
 		{
-			array[i] = gs.hands[i].Count;
+			cardsLeft[i] = gs.hands[i].Count;
 		}
-		int[] array2 = new int[gs.hands[0].Count + gs.hands[1].Count + gs.hands[2].Count + gs.hands[3].Count];
-		int num = 0;
+		int[] allCardsLeft = new int[gs.hands[0].Count + gs.hands[1].Count + gs.hands[2].Count + gs.hands[3].Count];
+		int index = 0;
 		for (int j = 0; j < 4; j++)
 		{
 			for (int k = 0; k < gs.hands[j].Count; k++)
 			{
-				array2[num] = gs.hands[j][k];
-				num++;
+				allCardsLeft[index] = gs.hands[j][k];
+				index++;
 			}
 		}
 		int[] previousCards;
@@ -943,7 +938,7 @@ public class LocalServer : MonoBehaviour
 		for (int l = 1; l < 4; l++)
 		{
 			previousCards = ((gs.tableCards[l] == null) ? null : gs.tableCards[l].ToArray());
-			botPlayers[l].setCurrentGameState(l, _next, array, _moveToBeat, _consecutivePass, gs.hands[l].ToArray(), _lastWinner, gs.inGame, array2, previousCards);
+			botPlayers[l].setCurrentGameState(l, _next, cardsLeft, _moveToBeat, _consecutivePass, gs.hands[l].ToArray(), _lastWinner, gs.inGame, allCardsLeft, previousCards);
 			botPlayers[l].SetScoreAndRound(gs.scores[l], gs.round, 0);
 		}
 	}
