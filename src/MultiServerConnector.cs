@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;
 
 public class MultiServerConnector : ServerConnector
@@ -57,38 +58,38 @@ public class MultiServerConnector : ServerConnector
 		_playedSince30 = PreferenceHelper.GetLocalPlayed();
 		_winstreak = PreferenceHelper.GetLocalStreak();
 		winningStreak = 0;
-		GameObject gameObject = GameObject.Find("1TopBar");
-		if ((bool)gameObject)
+		GameObject topBar = GameObject.Find("1TopBar");
+		if (topBar)
 		{
-			_topBarScript = gameObject.GetComponent<TopBarScript>();
+			_topBarScript = topBar.GetComponent<TopBarScript>();
 			_topBarScript.HidePoints();
 		}
 		scoreList = new List<int[]>();
 		scoreList.Add(new int[4]);
-		GameObject gameObject2 = GameObject.Find("11MultiClient");
-		GameObject gameObject3 = GameObject.Find("13LocalMultiClient");
+		GameObject multiClient = GameObject.Find("11MultiClient");
+		GameObject localMultiClient = GameObject.Find("13LocalMultiClient");
 		if (_gameType == GameType.Practice)
 		{
-			gameObject3.SetActive(true);
-			_multiPeer = gameObject3.GetComponent<LocalMultiPeerClient>();
+			localMultiClient.SetActive(true);
+			_multiPeer = localMultiClient.GetComponent<LocalMultiPeerClient>();
 			_multiPeer.becomeAServer();
 			_multiPeer.FillTableWithBots();
 		}
-		else if ((bool)gameObject2)
+		else if (multiClient)
 		{
 			_gameType = GameType.MultiPlayer;
-			_multiPeer = gameObject2.GetComponent<MultiPeerClientInterface>();
-			if ((bool)gameObject3)
+			_multiPeer = multiClient.GetComponent<MultiPeerClientInterface>();
+			if (localMultiClient)
 			{
-				gameObject3.SetActive(false);
-				UnityEngine.Object.Destroy(gameObject3);
+				localMultiClient.SetActive(false);
+				UnityEngine.Object.Destroy(localMultiClient);
 			}
 		}
 		else
 		{
 			_gameType = GameType.SinglePlayer;
-			gameObject3.SetActive(true);
-			_multiPeer = gameObject3.GetComponent<LocalMultiPeerClient>();
+			localMultiClient.SetActive(true);
+			_multiPeer = localMultiClient.GetComponent<LocalMultiPeerClient>();
 			_multiPeer.becomeAServer();
 			_multiPeer.FillTableWithBots();
 		}
@@ -144,10 +145,10 @@ public class MultiServerConnector : ServerConnector
 			scoreCard.Refresh();
 			return;
 		}
-		int[] array = new int[4];
+		int[] cardsLeft = new int[4];
 		for (int k = 0; k < 4; k++)
 		{
-			array[k] = state.hands[k].Count;
+			cardsLeft[k] = state.hands[k].Count;
 		}
 		next = state.turn;
 		lastWinner = state.lastWinner;
@@ -156,22 +157,22 @@ public class MultiServerConnector : ServerConnector
 		// Walks back from the player to move, counting empty table piles as passes until the most
 		// recent non-empty pile, which becomes the move to beat. If all three previous seats are
 		// empty, moveToBeat stays null and consecutivePass ends at 3.
-		for (int num = 1; num < 4; num++)
+		for (int i = 1; i < 4; i++)
 		{
-			if (state.tableCards[(next - num + 4) % 4] != null && state.tableCards[(next - num + 4) % 4].Count != 0)
+			if (state.tableCards[(next - i + 4) % 4] != null && state.tableCards[(next - i + 4) % 4].Count != 0)
 			{
-				moveToBeat = state.tableCards[(next - num + 4) % 4].ToArray();
+				moveToBeat = state.tableCards[(next - i + 4) % 4].ToArray();
 				break;
 			}
 			consecutivePass++;
 		}
-		LoadGame("Multipeer Table", _multiPeer._tablePosition, state.scores, state.round, state.inGame, state.lastWinner, state.hands[0].ToArray(), state.turn, array, consecutivePass, moveToBeat);
+		LoadGame("Multipeer Table", _multiPeer._tablePosition, state.scores, state.round, state.inGame, state.lastWinner, state.hands[0].ToArray(), state.turn, cardsLeft, consecutivePass, moveToBeat);
 		_multiPeer.savedGameLoaded(state);
 	}
 
 	private void OnDestroy()
 	{
-		if ((bool)_topBarScript)
+		if (_topBarScript)
 		{
 			_topBarScript._showPoints = true;
 		}
@@ -186,9 +187,9 @@ public class MultiServerConnector : ServerConnector
 	{
 		switch (Convert.ToByte(message["responseType"]))
 		{
-		case 113:
+		case (byte)Big2Enum.Big2OpCode.JoinTableOperation:
 			break;
-		case 107:
+		case (byte)Big2Enum.Big2OpCode.SendMoveOp:
 			UnityEngine.Debug.Log("Sendmove response");
 			HandleMoveResponse(message);
 			break;
@@ -213,35 +214,35 @@ public class MultiServerConnector : ServerConnector
 		switch (Convert.ToByte(message["eventType"]))
 		{
 		// Someone joined: map the absolute seat to the local slot and refresh that slot's profile.
-		case 255:
+		case EventCode.Join:
 		{
-			int num11 = Convert.ToInt32(message["seat"]);
-			int num12 = (num11 - player.position + 4) % 4;
-			MultiPeerClientInterface.UserInfo userInfo = _multiPeer.userInfos[num11];
-			players[num12].SetGamePlayerInfo(userInfo);
-			players[num12].position = num11;
+			int seat = Convert.ToInt32(message["seat"]);
+			int slot = (seat - player.position + 4) % 4;
+			MultiPeerClientInterface.UserInfo userInfo = _multiPeer.userInfos[seat];
+			players[slot].SetGamePlayerInfo(userInfo);
+			players[slot].position = seat;
 			scoreCard.UpdateProfiles();
 			ResetScoreCard();
 			break;
 		}
-		case 254:
+		case EventCode.Leave:
 		{
 			UnityEngine.Debug.Log("TODO : Leave Event in multiServerConnector " + message);
-			int num = Convert.ToInt32(message["seat"]);
-			scoreCard.deselectAllPregameItems(num);
-			int num2 = (num - player.position + 4) % 4;
+			int seat = Convert.ToInt32(message["seat"]);
+			scoreCard.deselectAllPregameItems(seat);
+			int slot = (seat - player.position + 4) % 4;
 			// A leave between rounds only vacates the seat. A leave during a round cannot be
 			// recovered, so the table is closed.
 			if (gameOver)
 			{
-				UnityEngine.Debug.Log("GAME OVER!!!! " + num2 + " " + num);
+				UnityEngine.Debug.Log("GAME OVER!!!! " + slot + " " + seat);
 				next = -1;
 				lastWinner = -1;
 				firstMove = true;
 				player.resetGameState();
-				MultiPeerClientInterface.UserInfo userInfo2 = _multiPeer.userInfos[num];
-				players[num2].SetGamePlayerInfo(userInfo2);
-				players[num2].position = -1;
+				MultiPeerClientInterface.UserInfo userInfo = _multiPeer.userInfos[seat];
+				players[slot].SetGamePlayerInfo(userInfo);
+				players[slot].position = -1;
 				scoreCard.UpdateProfiles();
 				ResetScoreCard();
 				scoreCard.ShowScoreCard(false);
@@ -257,86 +258,86 @@ public class MultiServerConnector : ServerConnector
 				UnityEngine.Debug.Log("NOT GAME OVER!!!!");
 				AlertPanel.Instance().addAlert("Alert.ConnectionError", "Alert.SomeoneGotDisconnectedFromTable", "Alert.OK");
 				leaveTable();
-				if ((bool)_multiPeer)
+				if (_multiPeer)
 				{
 					UnityEngine.Object.Destroy(_multiPeer.gameObject);
 				}
 			}
 			break;
 		}
-		case 106:
+		case (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent:
 		{
 			UnityEngine.Debug.Log("Next game event = " + message["seat"].GetType());
-			int num9;
+			int seat;
 			// Seat and remaining may arrive as a string or a number depending on the peer, so both
 			// forms are parsed.
 			if (message["seat"].GetType() == typeof(string))
 			{
-				num9 = int.Parse((string)message["seat"]);
+				seat = int.Parse((string)message["seat"]);
 			}
 			else
 			{
-				num9 = Convert.ToInt32(message["seat"]);
+				seat = Convert.ToInt32(message["seat"]);
 			}
-			UnityEngine.Debug.Log("NEXT GAME EVENT BY " + num9);
-			players[(num9 - player.position + 4) % 4].SetMessage("READY");
+			UnityEngine.Debug.Log("NEXT GAME EVENT BY " + seat);
+			players[(seat - player.position + 4) % 4].SetMessage("READY");
 			break;
 		}
-		case 108:
+		case (byte)Big2Enum.Big2CustomEventCodes.HandEvent:
 		{
-			List<object> list3 = (List<object>)message["hand"];
-			int[] array3 = new int[list3.Count];
-			for (int m = 0; m < list3.Count; m++)
+			List<object> cardList = (List<object>)message["hand"];
+			int[] hand = new int[cardList.Count];
+			for (int m = 0; m < cardList.Count; m++)
 			{
 				// List elements are unboxed as long, so each must be a boxed long or the cast
 				// throws.
-				array3[m] = Convert.ToInt32((long)list3[m]);
+				hand[m] = Convert.ToInt32((long)cardList[m]);
 			}
-			GotHand(array3);
+			GotHand(hand);
 			break;
 		}
-		case 107:
+		case (byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent:
 		{
-			int num3;
+			int seat;
 			if (message["seat"].GetType() == typeof(string))
 			{
-				num3 = int.Parse((string)message["seat"]);
+				seat = int.Parse((string)message["seat"]);
 			}
 			else
 			{
-				num3 = Convert.ToInt32(message["seat"]);
+				seat = Convert.ToInt32(message["seat"]);
 			}
-			List<object> list = (List<object>)message["cards"];
-			int[] array = new int[list.Count];
-			for (int i2 = 0; i2 < list.Count; i2++)
+			List<object> cardList = (List<object>)message["cards"];
+			int[] cards = new int[cardList.Count];
+			for (int i = 0; i < cardList.Count; i++)
 			{
-				array[i2] = Convert.ToInt32((long)list[i2]);
+				cards[i] = Convert.ToInt32((long)cardList[i]);
 			}
-			int num5;
+			int remaining;
 			if (message["remaining"].GetType() == typeof(string))
 			{
-				num5 = int.Parse((string)message["remaining"]);
+				remaining = int.Parse((string)message["remaining"]);
 			}
 			else
 			{
-				num5 = Convert.ToInt32(message["remaining"]);
+				remaining = Convert.ToInt32(message["remaining"]);
 			}
-			GotMove(num3, array, num5, new int[0], 1);
+			GotMove(seat, cards, remaining, new int[0], 1);
 			break;
 		}
-		case 109:
+		case (byte)Big2Enum.Big2CustomEventCodes.ScoreEvent:
 		{
-			List<object> list2 = (List<object>)message["scores"];
-			int[] scores = new int[list2.Count];
-			for (int j = 0; j < list2.Count; j++)
+			List<object> scoreValues = (List<object>)message["scores"];
+			int[] scores = new int[scoreValues.Count];
+			for (int j = 0; j < scoreValues.Count; j++)
 			{
-				scores[j] = Convert.ToInt32((long)list2[j]);
+				scores[j] = Convert.ToInt32((long)scoreValues[j]);
 			}
-			List<object> list4 = (List<object>)message["cards"];
-			int[] winningMove = new int[list4.Count];
-			for (int k = 0; k < list4.Count; k++)
+			List<object> cardList = (List<object>)message["cards"];
+			int[] winningMove = new int[cardList.Count];
+			for (int k = 0; k < cardList.Count; k++)
 			{
-				winningMove[k] = Convert.ToInt32((long)list4[k]);
+				winningMove[k] = Convert.ToInt32((long)cardList[k]);
 			}
 			int[] achievementIds = new int[0];
 			float[] scoreMultiplier = new float[4]
@@ -456,7 +457,7 @@ public class MultiServerConnector : ServerConnector
 		// consistent with each other.
 		lock (syncLock)
 		{
-			bool flag = true;
+			bool validMove = true;
 			string consoleLog = string.Empty;
 			if (next != -1)
 			{
@@ -464,24 +465,24 @@ public class MultiServerConnector : ServerConnector
 				{
 					UnityEngine.Debug.Log("NOT HIS TURN next " + next + " pos = " + position);
 					consoleLog = "Not his turn next " + next + " pos = " + position;
-					flag = false;
+					validMove = false;
 				}
 				// The opening move of a game with no previous winner must include card 0.
 				if (lastWinner == -1 && firstMove)
 				{
-					bool flag2 = false;
+					bool hasThreeOfDiamonds = false;
 					for (int i = 0; i < cards.Length; i++)
 					{
 						if (cards[i] == 0)
 						{
-							flag2 = true;
+							hasThreeOfDiamonds = true;
 							break;
 						}
 					}
-					if (!flag2)
+					if (!hasThreeOfDiamonds)
 					{
 						consoleLog = "No 3 of D";
-						flag = false;
+						validMove = false;
 					}
 				}
 			}
@@ -490,7 +491,7 @@ public class MultiServerConnector : ServerConnector
 			if (Big2Rules.canPlay(cards, moveToBeat) != 0)
 			{
 				int moveToBeatLength = (moveToBeat == null) ? 0 : moveToBeat.Length;
-				flag = false;
+				validMove = false;
 				consoleLog = "Big 2 Rules violation " + cards.Length + " moveTobeat = " + moveToBeatLength + " " + Big2Rules.canPlay(cards, moveToBeat);
 				UnityEngine.Debug.Log("Big 2 Rules violation " + cards + " moveToBeat = " + moveToBeat);
 				UnityEngine.Debug.Log(" cards count = " + cards.Length + " moveToBeat " + moveToBeatLength);
@@ -505,7 +506,7 @@ public class MultiServerConnector : ServerConnector
 			}
 			// Rejections are reported only while a round is running, so late moves after the round
 			// ends are dropped without notice.
-			if (!flag)
+			if (!validMove)
 			{
 				if (!gameOver)
 				{
@@ -577,20 +578,20 @@ public class MultiServerConnector : ServerConnector
 		// Each round appends a new running total built from the previous row. Positive scores are
 		// scaled by the multiplier and others by the insurance factor. Both are 1 here, so a row
 		// of {0,5,-2,3} plus scores {10,-4,-3,-3} gives {10,1,-5,0}.
-		int[] array = scoreList[scoreList.Count - 1];
-		int[] array2 = new int[4];
+		int[] previousTotals = scoreList[scoreList.Count - 1];
+		int[] totals = new int[4];
 		for (int j = 0; j < 4; j++)
 		{
 			if (scores[j] > 0)
 			{
-				array2[j] = array[j] + (int)((float)scores[j] * scoreMultiplier[j]);
+				totals[j] = previousTotals[j] + (int)(scores[j] * scoreMultiplier[j]);
 			}
 			else
 			{
-				array2[j] = array[j] + (int)((float)scores[j] * scoreInsurances[j]);
+				totals[j] = previousTotals[j] + (int)(scores[j] * scoreInsurances[j]);
 			}
 		}
-		scoreList.Add(array2);
+		scoreList.Add(totals);
 		scoreCard.Refresh();
 		// Lifetime stats use the raw score for the local seat. A win is any positive score, and
 		// the best streak only ever grows.
@@ -638,12 +639,12 @@ public class MultiServerConnector : ServerConnector
 	{
 		// Resets to one zero row so GotScore always has a previous row to add to.
 		scoreList.Clear();
-		int[] item = new int[4];
+		int[] zeroRow = new int[4];
 		for (int i = 0; i < 4; i++)
 		{
-			item[i] = 0;
+			zeroRow[i] = 0;
 		}
-		scoreList.Add(item);
+		scoreList.Add(zeroRow);
 		scoreCard.Refresh();
 	}
 
@@ -695,26 +696,26 @@ public class MultiServerConnector : ServerConnector
 		this.lastWinner = lastWinner;
 		next = turn;
 		this.moveToBeat = moveToBeat;
-		List<int>[] array = new List<int>[4];
+		List<int>[] playedPiles = new List<int>[4];
 		// Rebuilds the piles shown on the table: the consecutivePass seats just before turn get
 		// empty piles (passes), and the seat before those gets the move to beat. With turn 0 and
 		// two passes, seats 3 and 2 are empty and seat 1 holds moveToBeat.
 		for (int i = 0; i < consecutivePass; i++)
 		{
-			array[(turn - i - 1 + 4) % 4] = new List<int>();
+			playedPiles[(turn - i - 1 + 4) % 4] = new List<int>();
 		}
 		if (moveToBeat != null)
 		{
-			array[(turn - 1 - consecutivePass + 4) % 4] = new List<int>(moveToBeat);
+			playedPiles[(turn - 1 - consecutivePass + 4) % 4] = new List<int>(moveToBeat);
 		}
 		else
 		{
-			array[(turn - consecutivePass + 4) % 4] = new List<int>();
+			playedPiles[(turn - consecutivePass + 4) % 4] = new List<int>();
 		}
 		// A total of 52 cards left means no cards have been played yet, so the opening-card rule
 		// still applies.
-		int num = cardsLeft[0] + cardsLeft[1] + cardsLeft[2] + cardsLeft[3];
-		if (num == 52)
+		int totalCards = cardsLeft[0] + cardsLeft[1] + cardsLeft[2] + cardsLeft[3];
+		if (totalCards == 52)
 		{
 			firstMove = true;
 		}
@@ -724,25 +725,25 @@ public class MultiServerConnector : ServerConnector
 		}
 		player.setConnector(this);
 		player.GotTable(tableName, position);
-		int[] array2;
+		int[] playedCards;
 		for (int j = 0; j < 4; j++)
 		{
 			// Seats with no rebuilt pile pass null, which clears that player's played cards.
-			array2 = ((array[j] == null) ? null : array[j].ToArray());
+			playedCards = ((playedPiles[j] == null) ? null : playedPiles[j].ToArray());
 			if (j == position)
 			{
-				player.setCurrentGameState(position, next, cardsLeft, moveToBeat, consecutivePass, hand, lastWinner, array2);
+				player.setCurrentGameState(position, next, cardsLeft, moveToBeat, consecutivePass, hand, lastWinner, playedCards);
 			}
 			players[(j - position + 4) % 4].SetScoreAndRound(scores[j], round, 0);
 			players[(j - position + 4) % 4].SetCardsLeft(cardsLeft[j]);
-			if (array2 != null)
+			if (playedCards != null)
 			{
-				for (int k = 0; k < array2.Length; k++)
+				for (int k = 0; k < playedCards.Length; k++)
 				{
-					UnityEngine.Debug.Log("card = " + array2[k]);
+					UnityEngine.Debug.Log("card = " + playedCards[k]);
 				}
 			}
-			players[(j - position + 4) % 4].SetPlayedCards(array2);
+			players[(j - position + 4) % 4].SetPlayedCards(playedCards);
 		}
 		scoreCard.UpdateProfiles();
 	}
