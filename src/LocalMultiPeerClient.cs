@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using MiniJSON;
 using LostPolygon.AndroidBluetoothMultiplayer;
+using ExitGames.Client.Photon.LoadBalancing;
 
 public class LocalMultiPeerClient : MultiPeerClientInterface
 {
@@ -66,9 +67,9 @@ public class LocalMultiPeerClient : MultiPeerClientInterface
 		// Both known response types are currently handled only by OnOperation below.
 		switch(Convert.ToByte(multiResponse["responseType"]))
 		{
-			case (byte)0x71:
+			case (byte)Big2Enum.Big2OpCode.JoinTableOperation:
 				break;
-			case (byte)0x6B:
+			case (byte)Big2Enum.Big2OpCode.SendMoveOp:
 				break;
 			default:   
 				break;
@@ -91,10 +92,10 @@ public class LocalMultiPeerClient : MultiPeerClientInterface
 		// afterwards.
 		switch(Convert.ToByte(multiEvent["eventType"]))
 		{
-			case (byte)0xFF:			
+			case EventCode.Join:			
 				JoinTableEvent(multiEvent);
 				break;			
-			case (byte)0xFE:
+			case EventCode.Leave:
 				LeaveTableEvent(multiEvent);
 				break;
 			default:   
@@ -170,7 +171,7 @@ public class LocalMultiPeerClient : MultiPeerClientInterface
 	public override void NextGame(int[] pregameItems)
 	{
 		Hashtable messageForServer = new Hashtable();
-        messageForServer.Add("eventType",(byte)0x6A);					
+        messageForServer.Add("eventType",(byte)Big2Enum.Big2CustomEventCodes.NextGameEvent);					
 		messageForServer.Add("seat",_tablePosition);
 				
 		SendMessageToServer(messageForServer);
@@ -179,7 +180,7 @@ public class LocalMultiPeerClient : MultiPeerClientInterface
 	public override void SendMove(int[] cards, int position)
 	{
 		Hashtable messageForServer = new Hashtable();
-        messageForServer.Add("eventType",(byte)0x6B);	
+        messageForServer.Add("eventType",(byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent);	
 		messageForServer.Add("seat",position);			
 		messageForServer.Add("cards",cards);
 		

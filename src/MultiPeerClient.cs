@@ -5,6 +5,7 @@ using LostPolygon.AndroidBluetoothMultiplayer;
 using System.Collections.Generic;
 using System;
 using UnityEngine.SceneManagement;
+using ExitGames.Client.Photon.LoadBalancing;
 
 public class MultiPeerClient : MultiPeerClientInterface
 {
@@ -80,7 +81,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 					// the server can tell which client is alive.
 					Hashtable message = new Hashtable();
 
-					message.Add ("eventType", (byte)199);
+					message.Add ("eventType", (byte)Big2Enum.Big2ServerEventCodes.PingEvent);
 					message.Add ("seat", _tablePosition);
 
 					SendMessageToServer(message);
@@ -456,10 +457,10 @@ public class MultiPeerClient : MultiPeerClientInterface
 		// Every response still reaches OnOperation.
 		switch (System.Convert.ToByte(response ["responseType"])) {
 
-		case 113:
+		case (byte)Big2Enum.Big2OpCode.JoinTableOperation:
 			JoinTableResult (response);
 			break;
-		case 107:
+		case (byte)Big2Enum.Big2OpCode.SendMoveOp:
 			break;
 		}
 		OnOperation (response);
@@ -609,13 +610,13 @@ public class MultiPeerClient : MultiPeerClientInterface
 
 		IDictionary response = (IDictionary)MiniJSON.Json.Deserialize (param);
 		switch (System.Convert.ToByte(response["eventType"])) {
-		case 255:
+		case EventCode.Join:
 			JoinTableEvent (response);
 			break;
-		case 254:
+		case EventCode.Leave:
 			LeaveTableEvent (response);
 			break;
-		case 199:
+		case (byte)Big2Enum.Big2ServerEventCodes.PingEvent:
 			{
 				// 199 is the server's ping event. It resets the silence timer checked in
 				// RepeatingFunction.
@@ -639,7 +640,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 	{
 		Hashtable message = new Hashtable();
 
-		message.Add ("eventType", (byte)107);
+		message.Add ("eventType", (byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent);
 		message.Add ("seat", position);
 		message.Add ("cards", cards);
 
@@ -654,7 +655,7 @@ public class MultiPeerClient : MultiPeerClientInterface
 		Hashtable message = new Hashtable();
 
 		// Event 106 restarts the round. pregameItems is not sent.
-		message.Add ("eventType", (byte)106);
+		message.Add ("eventType", (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent);
 		message.Add ("seat", _tablePosition);
 
 		SendMessageToServer (message);
