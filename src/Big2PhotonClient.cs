@@ -254,27 +254,27 @@ public class Big2PhotonClient : MonoBehaviour
 		case (byte) OperationCode.Leave: 
 			this.HandleLeaveTableResponse(operationResponse);
 			break;
-		case (byte) 121:
+		case (byte) Big2Enum.Big2OpCode.AnonymousLoginOp:
 			DebugReturn("anonymous login response");
 			_alertPanel.hideSpinner () ;
 			this.HandleLoginResponse(operationResponse);
 			break;
-		case (byte) 104:
+		case (byte) Big2Enum.Big2OpCode.LeaveTableOp:
 			DebugReturn("Leavetable response");
 			this.HandleLeaveTableResponse(operationResponse);
 			break;
-		case (byte) 115:
+		case (byte) Big2Enum.Big2OpCode.LeaveRoomOp:
 			DebugReturn("LeaveRoom response");
 			this.HandleLeaveRoomResponse(operationResponse);
 			break;
-		case (byte) 108:
+		case (byte) Big2Enum.Big2OpCode.LogoutOp:
 			DebugReturn("Logout response");
 			this.HandleLogoutResponse(operationResponse); 
 			break;
-		case (byte) 107:
+		case (byte) Big2Enum.Big2OpCode.SendMoveOp:
 			DebugReturn("Send move response");
 			break;
-		case (byte) 112:
+		case (byte) Big2Enum.Big2OpCode.JoinRoomOperation:
 			DebugReturn("Join room response");
 			this.HandleJoinRoomResponse(operationResponse);
 			break;
@@ -403,13 +403,13 @@ public class Big2PhotonClient : MonoBehaviour
 				}
 			}
 			break;
-		case (byte) 111 :
+		case (byte) Big2Enum.Big2CustomEventCodes.KickOutEvent :
 			_tablePosition = -1 ;
 			_table = null ;
 			chatMessages.Clear();
 			break ;
-		case ( byte ) 112:
-			Hashtable gameState = (Hashtable) photonEvent.Parameters[(byte) 126] ;
+		case (byte) Big2Enum.Big2CustomEventCodes.GameStateEvent:
+			Hashtable gameState = (Hashtable) photonEvent.Parameters[(byte) Big2Enum.Big2EventParameterCodes.GameState] ;
 			if ( gameState != null ) {
 				_remoteGameState.loadGame = true ;
 				_remoteGameState.scores = (int[]) gameState["scores"] ;
@@ -423,10 +423,10 @@ public class Big2PhotonClient : MonoBehaviour
 			}
 			state = Big2ClientState.InTable ;
 			break ;
-		case (byte) 117: 
+		case (byte) Big2Enum.Big2CustomEventCodes.SendChatMessageEvent: 
 			actorNr = (int) photonEvent.Parameters[(byte)ParameterCode.ActorNr] ;
 			Dictionary<byte,object> data = photonEvent.Parameters[(byte)ParameterCode.Data] as Dictionary<byte,object> ;
-			string message = (string)data[(byte)112] ;
+			string message = (string)data[(byte)Big2Enum.Big2EventParameterCodes.ChatMessage] ;
 			chatMessages.Add ( new ChatMessageObject( actorInfos[actorNr] , message) ) ;
 			break ;
 		default:  break ;
@@ -551,7 +551,7 @@ public class Big2PhotonClient : MonoBehaviour
 
 		// The server has no logout operation: the disconnect is the logout, and its clean-up follows here
 		_lbClient.Disconnect() ;
-		HandleLogoutResponse ( new OperationResponse { Parameters = new Dictionary<byte,object> { { 100, true } } } ) ;
+		HandleLogoutResponse ( new OperationResponse { Parameters = new Dictionary<byte,object> { { (byte) Big2Enum.Big2ResponseParams.OpResult, true } } } ) ;
 	}
 
 	private void HandleLoginResponse(OperationResponse operationResponse) {
@@ -643,7 +643,7 @@ public class Big2PhotonClient : MonoBehaviour
 	private void HandleLogoutResponse(OperationResponse operationResponse) {
 		if (operationResponse.ReturnCode == 0) {
 			AlrilioLog.LogDebug ( operationResponse.ToStringFull () ) ;
-			bool logoutIsFine = (bool) operationResponse[(byte) 100] ;
+			bool logoutIsFine = (bool) operationResponse[(byte) Big2Enum.Big2ResponseParams.OpResult] ;
 			if ( logoutIsFine ) {	
 				sentPassword = null ;
 				PreferenceHelper.DeleteSavedPassword() ;
@@ -668,7 +668,7 @@ public class Big2PhotonClient : MonoBehaviour
 				this._topbar.UpdatePoints( _points ) ;
 				ItemManager.Instance ().Reset () ;
 			} else {
-				string reason = (string) operationResponse[(byte) 101] ;
+				string reason = (string) operationResponse[(byte) Big2Enum.Big2ResponseParams.OpError] ;
 				AlrilioLog.LogDebug ( "Error = " + reason) ;
 				state = _prevState ; // We could not logout, so go back to prev state
 			}
@@ -791,7 +791,7 @@ public class Big2PhotonClient : MonoBehaviour
 			}
 
 			_remoteGameState.loadGame = false ;
-			this._table = (string) operationResponse [ 122 ] ;
+			this._table = (string) operationResponse [ (byte) Big2Enum.Big2ResponseParams.JoinTableName ] ;
 			chatMessages.Clear();
 			userinfos = new UserInfo[4];
 			actorInfos.Clear() ;
@@ -846,7 +846,7 @@ public class Big2PhotonClient : MonoBehaviour
 
 			if ( IsMidGame()  ) {
 				_remoteGameState.loadGame = true ;
-				Hashtable gs = (Hashtable) operationResponse[(byte) 129] ;
+				Hashtable gs = (Hashtable) operationResponse[(byte) Big2Enum.Big2ResponseParams.RejoinGameState] ;
 				if ( gs != null ) {
 					_remoteGameState.loadGame = true ;
 					_remoteGameState.lastWinner = (int) gs["lastWinner"] ;
@@ -1032,7 +1032,7 @@ public class Big2PhotonClient : MonoBehaviour
 	private void HandleLocalAchievementResponse(OperationResponse operationResponse) {
 		if (operationResponse.ReturnCode == 0) {
 			Debug.Log (operationResponse.ToStringFull () ) ;
-			_points = (int) operationResponse[(byte) 131] ;
+			_points = (int) operationResponse[(byte) Big2Enum.Big2ResponseParams.CurrentPoints] ;
 			_topbar.UpdatePoints ( _points ) ;
 		} else {
 			Debug.Log ( operationResponse.DebugMessage ) ;

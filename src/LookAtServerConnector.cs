@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using SmartLocalization;
 using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
 
 public class LookAtServerConnector : ServerConnector {
 	public ScoreCardScript scoreCard;
@@ -121,10 +122,10 @@ public class LookAtServerConnector : ServerConnector {
 		switch (photonEvent.Code) {
 		// A player entering changes seat info and starting scores, so the score card is rebuilt
 		// from scratch.
-		case 255:
+		case EventCode.Join:
 			{
 				// user entered room
-				int position = (int)photonEvent.Parameters [107];
+				int position = (int)photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.ActorNr];
 
 				UserInfo info = Big2PhotonClient.Instance().userinfos[position];
 
@@ -136,11 +137,11 @@ public class LookAtServerConnector : ServerConnector {
 				ResetScoreCard ();
 				break;
 			}
-		case 254:
+		case EventCode.Leave:
 			{
 				// user left room
 				Debug.Log ("TODO : Leave Event in remoteserverconnector");
-				int position = (int)photonEvent.Parameters [107];
+				int position = (int)photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.ActorNr];
 				// Seat and score resets happen only between rounds; a leave during a round leaves
 				// the view untouched.
 				if (gameOver) {
@@ -162,37 +163,37 @@ public class LookAtServerConnector : ServerConnector {
 				}
 				break;
 			}
-		case 106:
+		case (byte)Big2Enum.Big2CustomEventCodes.NextGameEvent:
 			{
 				// pre game event
-                int position = (int)photonEvent.Parameters[107];
+                int position = (int)photonEvent.Parameters[(byte)Big2Enum.Big2EventParameterCodes.ActorNr];
 				AlrilioLog.LogDebug("Next game BY " + position);
 				players[position].SetMessage(SmartLocalization.LanguageManager.Instance.GetTextValue("GamePlay.Ready!"));
 				break;
 			}
-		case 108:
+		case (byte)Big2Enum.Big2CustomEventCodes.HandEvent:
 			{
 				// A spectator is never dealt cards, so a hand event is only logged.
 				Debug.LogError("Got Hand, but i am only looking!!!!");
 				break;
 			}
-		case 107:
+		case (byte)Big2Enum.Big2CustomEventCodes.SendMoveEvent:
 			{
 				Debug.Log ("I got a move event");
-				int position = (int)photonEvent.Parameters [107];
-				int[] cards = (int[])photonEvent.Parameters [102];
-				int remaining = (int)photonEvent.Parameters [116];
-				int[] achievementIds = (int[])photonEvent.Parameters [119];
+				int position = (int)photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.ActorNr];
+				int[] cards = (int[])photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.Cards];
+				int remaining = (int)photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.Remaining];
+				int[] achievementIds = (int[])photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.AchievementIds];
 
 				GotMove (position, cards, remaining, achievementIds);
 				break;
 			}
-		case 109:
+		case (byte)Big2Enum.Big2CustomEventCodes.ScoreEvent:
 			{
 				Debug.Log ("I got a score event");
-				int[] scores = (int[])photonEvent.Parameters [103];
-				int[] winningMove = (int[])photonEvent.Parameters [102];
-				int[] achievementIds = (int[])photonEvent.Parameters [119];
+				int[] scores = (int[])photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.Scores];
+				int[] winningMove = (int[])photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.Cards];
+				int[] achievementIds = (int[])photonEvent.Parameters [(byte)Big2Enum.Big2EventParameterCodes.AchievementIds];
 
 				GotScore (scores, winningMove, achievementIds);
 				break;
@@ -206,22 +207,22 @@ public class LookAtServerConnector : ServerConnector {
 
 	public void OnOperationResponse(OperationResponse operationResponse){
 		switch (operationResponse.OperationCode) {
-		case 102:
+		case (byte)Big2Enum.Big2OpCode.LoginOp:
 			{
 				break;
 			}
-		case 104:
+		case (byte)Big2Enum.Big2OpCode.LeaveTableOp:
 			{
 				AlertPanel.Instance().hideSpinner();
 				AlrilioLog.LogDebug("Leave Table Op, handled by RemoteServerConnector");
 				HandleLeaveTableResponse (operationResponse);
 				break;
 			}
-		case 108:
+		case (byte)Big2Enum.Big2OpCode.LogoutOp:
 			{
 				break;
 			}
-		case 107:
+		case (byte)Big2Enum.Big2OpCode.SendMoveOp:
 			{
 				AlrilioLog.LogDebug("Sendmove response");
 				HandleMoveResponse (operationResponse);

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
 using Facebook.Unity;
 using SmartLocalization;
 
@@ -279,7 +280,7 @@ public class RemoteServerConnector : ServerConnector
                     UserInfo userInfo;
                     // Key 253 is read as the actor number whose properties changed; 0 means the
                     // room's own properties.
-                    int propertyChangedActorNumber = (int) ((Dictionary<byte,object>) photonEvent.Parameters)[253];
+                    int propertyChangedActorNumber = (int) ((Dictionary<byte,object>) photonEvent.Parameters)[ParameterCode.TargetActorNr];
 
                     ExitGames.Client.Photon.Hashtable prop = ((Dictionary<byte, object>) photonEvent.Parameters) [PropertiesChanged.newProperties] as ExitGames.Client.Photon.Hashtable;
                     
