@@ -1,5 +1,5 @@
 // Stand-in for the Photon LoadBalancing library's codes and small types (rooms, players, options,
-// authentication values). The enums of src/ExitGames/Client/Photon/LoadBalancing/PhotonHashtable.cs are not repeated.
+// authentication values). The enums of src/ExitGames/Client/Photon/LoadBalancing/LoadBalancingEnums.cs are not repeated.
 using System;
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
