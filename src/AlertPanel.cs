@@ -128,14 +128,14 @@ public class AlertPanel : MonoBehaviour
 		float startx = 0f;
 		float viewport = 8.0f;//half of the viewport it seems
 		//first one will disappear 
-		_items [0].transform.localEulerAngles=Vector3.Lerp(new Vector3(0f,0f,0f),new Vector3(0f,90f,0f),(float)percentage);
+		_items [0].transform.localEulerAngles=Vector3.Lerp(new Vector3(0f,0f,0f),new Vector3(0f,90f,0f),percentage);
 		
 		for (int i=1; i<this._items.Count; i++) {
 			AlertItemScript strip = _items [i];
-			strip.transform.localPosition=Vector3.Lerp(new Vector3(startx+stepx,0f,0f),new Vector3(startx,0f,0f),(float)percentage);
+			strip.transform.localPosition=Vector3.Lerp(new Vector3(startx+stepx,0f,0f),new Vector3(startx,0f,0f),percentage);
 			float oldScale=1.0f-(startx+stepx)/viewport;
 			float newScale=1.0f-(startx)/viewport;
-			strip.transform.localScale = Vector3.Lerp (new Vector3 (oldScale, oldScale, 1f), new Vector3 (newScale, newScale, 1f), (float)percentage);
+			strip.transform.localScale = Vector3.Lerp (new Vector3 (oldScale, oldScale, 1f), new Vector3 (newScale, newScale, 1f), percentage);
 			startx += stepx;
 		}
 		// Removal waits until the animation is complete, so the front item stays in the list for

@@ -43,7 +43,7 @@ public class ComputerLevelSlider : MonoBehaviour {
 		_spriteRenderer.sprite = _SliderDown;
 		_AudioPitch._Pitch = 8.5f;
 		_Glow.SetActive(true);
-		Vector3 xIs  = Camera.main.ScreenToWorldPoint(new Vector3((float)x,0,0));
+		Vector3 xIs  = Camera.main.ScreenToWorldPoint(new Vector3(x,0,0));
 
 		if(xIs.x < leftLimit.position.x){
 			transform.position = new Vector3(leftLimit.position.x, transform.position.y, transform.position.z);

@@ -226,9 +226,7 @@ public class LobbySceneScript : MonoBehaviour
 						_tableInfos.Clear ();
 						foreach (var entry in Big2PhotonClient.Instance().getRoomInfoList()) {
 								Debug.Log ("adding info " + entry.Key);
-								// Room keys are cast to string, so a key of any other type throws
-								// here.
-								TableInfo info = new TableInfo ((string)entry.Key, entry.Value.PlayerCount);
+								TableInfo info = new TableInfo (entry.Key, entry.Value.PlayerCount);
 								_tableInfos.Add (info);
 						}
 						_openTables.RefreshTable ();

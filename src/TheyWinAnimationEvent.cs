@@ -319,7 +319,7 @@ public class TheyWinAnimationEvent : MonoBehaviour {
 
         // An insurance factor below 1 means part of the loss is kept back, e.g. 0.7 keeps 70% of
         // the deduction.
-        _Insurance = scoreInsurance < 1f ? true : false;
+        _Insurance = scoreInsurance < 1f;
         _scoreInsurance = scoreInsurance;
         if (_Insurance)
         {
