@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using ExitGames.Client.Photon.LoadBalancing;
 
 
 /// <summary>
@@ -36,8 +37,8 @@ public class FullTableListener : MonoBehaviour {
         {
 
             // Only these two event codes cause the full-table check.
-            case ((byte)255):
-            case ((byte)253):
+            case EventCode.Join:
+            case EventCode.PropertiesChanged:
                 if (Big2PhotonClient.Instance().IsTableFull())
                 {
                     SceneManager.LoadScene("05OnlineGamePlay3");

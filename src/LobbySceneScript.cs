@@ -205,7 +205,7 @@ public class LobbySceneScript : MonoBehaviour
 						{
 
 								// This only logs; the table list is rebuilt from events instead.
-								if (response.Parameters.ContainsKey (245)) {
+								if (response.Parameters.ContainsKey (ParameterCode.Data)) {
 										Debug.Log ("JoinLobby response");	
 								}
 						}
@@ -221,8 +221,8 @@ public class LobbySceneScript : MonoBehaviour
 
 				// Both codes trigger a full rebuild from the client's current room list, not an
 				// incremental update.
-				case 229:
-				case 230:
+				case EventCode.GameListUpdate:
+				case EventCode.GameList:
 						_tableInfos.Clear ();
 						foreach (var entry in Big2PhotonClient.Instance().getRoomInfoList()) {
 								Debug.Log ("adding info " + entry.Key);

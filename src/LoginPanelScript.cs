@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
 
 
 public class LoginPanelScript : MonoBehaviour {
@@ -211,7 +212,7 @@ public class LoginPanelScript : MonoBehaviour {
 	{
 		switch(response.OperationCode) {
 		// Only the login operation's response is handled here; other codes are ignored.
-		case 230:
+		case OperationCode.Authenticate:
 			Debug.Log("LoginPanelScript operation handler " + response);
 			HandleLoginResponse(response);
 			break;

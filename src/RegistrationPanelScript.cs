@@ -237,7 +237,7 @@ public class RegistrationPanelScript : MonoBehaviour
 		byte opCode = response.OperationCode;
 
 		switch (opCode) {
-		case 102: {
+		case (byte)Big2Enum.Big2OpCode.LoginOp: {
 				Debug.Log ("LoginPanelScript operation handler " + response);
 			}
 			break;
