@@ -290,38 +290,38 @@ public class RegistrationPanelScript : MonoBehaviour
 				_alertPanel.addAlert ("Alert.RegistrationError", w.error, new string[] { "Alert.OK" });
 			} else {
 				string json = w.text;
-				IDictionary of_dict = (IDictionary)MiniJSON.Json.Deserialize (json);
-				int of_result = Convert.ToInt32 ((long)of_dict [REGISTRATION_RESULT_KEY]);
+				IDictionary dict = (IDictionary)MiniJSON.Json.Deserialize (json);
+				int result = Convert.ToInt32 ((long)dict [REGISTRATION_RESULT_KEY]);
 
-				if (of_result == 1) {
+				if (result == 1) {
 					_alertPanel.addAlert ("Alert.RegistrationSuccessful", "Alert.PleaseActivateYourAccount", new string[] { "Alert.OK" });
 					this.gameObject.SetActive (false);
 
 					_photonClient.Login (_player_email.ToLower (), _player_password);
 				} else {
-					int of_errorcode = Convert.ToInt32 ((long)of_dict [REGISTRATION_ERRORCODE_KEY]);
-					string of_errormessage = (string)of_dict [REGISTRATION_ERRORMESSAGE_KEY];
-					Debug.Log ("errorcode = " + of_errorcode);
-					Debug.Log ("errormessage = " + of_errormessage);
+					int errorcode = Convert.ToInt32 ((long)dict [REGISTRATION_ERRORCODE_KEY]);
+					string errormessage = (string)dict [REGISTRATION_ERRORMESSAGE_KEY];
+					Debug.Log ("errorcode = " + errorcode);
+					Debug.Log ("errormessage = " + errormessage);
 
-					if (of_errorcode == 5) {
-						string of_sqlcode = (string)of_dict [REGISTRATION_SQLCODE_KEY];
-						Debug.Log ("sqlcode = " + of_sqlcode);
+					if (errorcode == 5) {
+						string sqlcode = (string)dict [REGISTRATION_SQLCODE_KEY];
+						Debug.Log ("sqlcode = " + sqlcode);
 
-						string[] tokens = of_errormessage.Split (' ');
-						string of_target_key = tokens [tokens.Length - 1];
+						string[] tokens = errormessage.Split (' ');
+						string targetKey = tokens [tokens.Length - 1];
 
-						if (of_target_key.Contains ("\'email\'")) {
+						if (targetKey.Contains ("\'email\'")) {
 							_alertPanel.addAlert ("Alert.RegistrationError", "Alert.EmailAlreadyRegistered", new string[] { "Alert.OK" });
-						} else if (of_target_key.Contains ("\'username\'")) {
+						} else if (targetKey.Contains ("\'username\'")) {
 							_alertPanel.addAlert ("Alert.RegistrationError", "Alert.AliasAlreadyTaken", new string[] { "Alert.OK" });
 						} else {
-							_alertPanel.addAlert ("Alert.RegistrationError", of_errormessage, new string[] { "Alert.OK" });
+							_alertPanel.addAlert ("Alert.RegistrationError", errormessage, new string[] { "Alert.OK" });
 						}
-					} else if (of_errorcode == 6) {
+					} else if (errorcode == 6) {
 						_alertPanel.addAlert ("Alert.RegistrationError", "Alert.ProblemConnectingToDatabase", new string[] { "Alert.OK" });
 					} else {
-						_alertPanel.addAlert ("Alert.RegistrationError", of_errormessage, new string[] { "Alert.OK" });
+						_alertPanel.addAlert ("Alert.RegistrationError", errormessage, new string[] { "Alert.OK" });
 					}
 				}
 			}

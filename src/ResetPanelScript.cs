@@ -127,10 +127,10 @@ public class ResetPanelScript : MonoBehaviour
 			_alertPanel.addAlert ("Alert.ResetAccountError", w.error, new string[] { "Alert.OK" });
 		} else {
 			string json = w.text;
-			IDictionary of_dict = (IDictionary)MiniJSON.Json.Deserialize (json);
-			int of_result = Convert.ToInt32 ((long)of_dict [RESET_RESULT_KEY]);
+			IDictionary dict = (IDictionary)MiniJSON.Json.Deserialize (json);
+			int result = Convert.ToInt32 ((long)dict [RESET_RESULT_KEY]);
 
-			if (of_result == 1) {
+			if (result == 1) {
 				this.gameObject.SetActive (false);
 				_alertPanel.addAlert ("Alert.AccountHasBeenReset", string.Empty, new string[] { "Alert.OK" });
 
@@ -145,12 +145,12 @@ public class ResetPanelScript : MonoBehaviour
 					_topbar.UpdateScoreAndRounds (0, 0, 0);
 				}
 			} else {
-				int of_errorcode = Convert.ToInt32 ((long)of_dict [RESET_ERRORCODE_KEY]);
-				string of_errormessage = (string)of_dict [RESET_ERRORMESSAGE_KEY];
-				Debug.Log ("errorcode = " + of_errorcode);
-				Debug.Log ("errormessage = " + of_errormessage);
+				int errorcode = Convert.ToInt32 ((long)dict [RESET_ERRORCODE_KEY]);
+				string errormessage = (string)dict [RESET_ERRORMESSAGE_KEY];
+				Debug.Log ("errorcode = " + errorcode);
+				Debug.Log ("errormessage = " + errormessage);
 
-				_alertPanel.addAlert ("Alert.ResetAccountError", of_errormessage, new string[] { "Alert.OK" });
+				_alertPanel.addAlert ("Alert.ResetAccountError", errormessage, new string[] { "Alert.OK" });
 			}
 		}
 
@@ -175,12 +175,12 @@ public class ResetPanelScript : MonoBehaviour
 		} else {
 			string json = w.text;
 			Debug.Log ("response = " + json);
-			IDictionary of_dict = (IDictionary)MiniJSON.Json.Deserialize (json);
-			Debug.Log ("search = " + of_dict);
-			int of_result = Convert.ToInt32 ((long)of_dict [RESET_RESULT_KEY]);
-			Debug.Log ("result = " + of_result);
+			IDictionary dict = (IDictionary)MiniJSON.Json.Deserialize (json);
+			Debug.Log ("search = " + dict);
+			int result = Convert.ToInt32 ((long)dict [RESET_RESULT_KEY]);
+			Debug.Log ("result = " + result);
 
-			if (of_result == 1) {
+			if (result == 1) {
 				this.gameObject.SetActive (false);
 				_alertPanel.addAlert ("Alert.AccountHasBeenReset", string.Empty, new string[] { "Alert.OK" });
 
@@ -195,12 +195,12 @@ public class ResetPanelScript : MonoBehaviour
 					_topbar.UpdateScoreAndRounds (0, 0, 0);
 				}
 			} else {
-				int of_errorcode = Convert.ToInt32 ((long)of_dict [RESET_ERRORCODE_KEY]);
-				string of_errormessage = (string)of_dict [RESET_ERRORMESSAGE_KEY];
-				Debug.Log ("errorcode = " + of_errorcode);
-				Debug.Log ("errormessage = " + of_errormessage);
+				int errorcode = Convert.ToInt32 ((long)dict [RESET_ERRORCODE_KEY]);
+				string errormessage = (string)dict [RESET_ERRORMESSAGE_KEY];
+				Debug.Log ("errorcode = " + errorcode);
+				Debug.Log ("errormessage = " + errormessage);
 
-				_alertPanel.addAlert ("Alert.ResetAccountError", of_errormessage, new string[] { "Alert.OK" });
+				_alertPanel.addAlert ("Alert.ResetAccountError", errormessage, new string[] { "Alert.OK" });
 			}
 		}
 
@@ -225,12 +225,12 @@ public class ResetPanelScript : MonoBehaviour
 			_alertPanel.addAlert ("Alert.ResetAccountError", w.error, new string[] { "Alert.OK" });
 		} else {
 			string json = w.text;
-			IDictionary of_dict = (IDictionary)MiniJSON.Json.Deserialize (json);
-			Debug.Log ("search = " + of_dict);
-			int of_result = Convert.ToInt32 ((long)of_dict [RESET_RESULT_KEY]);
-			Debug.Log ("result = " + of_result);
+			IDictionary dict = (IDictionary)MiniJSON.Json.Deserialize (json);
+			Debug.Log ("search = " + dict);
+			int result = Convert.ToInt32 ((long)dict [RESET_RESULT_KEY]);
+			Debug.Log ("result = " + result);
 
-			if (of_result == 1) {
+			if (result == 1) {
 				this.gameObject.SetActive (false);
 				_alertPanel.addAlert ("Alert.AccountHasBeenReset", string.Empty, new string[] { "Alert.OK" });
 
@@ -245,12 +245,12 @@ public class ResetPanelScript : MonoBehaviour
 					_topbar.UpdateScoreAndRounds (0, 0, 0);
 				}
 			} else {
-				int of_errorcode = Convert.ToInt32 ((long)of_dict [RESET_ERRORCODE_KEY]);
-				string of_errormessage = (string)of_dict [RESET_ERRORMESSAGE_KEY];
-				Debug.Log ("errorcode = " + of_errorcode);
-				Debug.Log ("errormessage = " + of_errormessage);
+				int errorcode = Convert.ToInt32 ((long)dict [RESET_ERRORCODE_KEY]);
+				string errormessage = (string)dict [RESET_ERRORMESSAGE_KEY];
+				Debug.Log ("errorcode = " + errorcode);
+				Debug.Log ("errormessage = " + errormessage);
 
-				_alertPanel.addAlert ("Alert.ResetAccountError", of_errormessage, new string[] { "Alert.OK" });
+				_alertPanel.addAlert ("Alert.ResetAccountError", errormessage, new string[] { "Alert.OK" });
 			}
 		}
 
